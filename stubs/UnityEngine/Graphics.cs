@@ -5,4 +5,6 @@ namespace UnityEngine
     public partial class Material : Object { }
 
     public partial class Texture : Object { }
+
+    public partial class Sprite : Object { }
 }
