@@ -26,11 +26,12 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             Camera camera = cameraObject.Value.GetComponent<Camera>();
+            GameObject[] ignoreObjects = new GameObject[0];
             if (ignoreTag.Value != null && ignoreTag.Value != "")
             {
                 // Only active objects are found here, so tagged objects that were already inactive
                 // stay inactive.
-                GameObject[] ignoreObjects = GameObject.FindGameObjectsWithTag(ignoreTag.Value);
+                ignoreObjects = GameObject.FindGameObjectsWithTag(ignoreTag.Value);
                 foreach (GameObject obj in ignoreObjects)
                 {
                     obj.SetActive(false);
@@ -65,15 +66,11 @@ namespace HutongGames.PlayMaker.Actions
                 RenderTexture.active = null;
                 Object.Destroy(renderTexture);
 
-                if (ignoreTag.Value != null && ignoreTag.Value != "")
+                // The very objects hidden above are shown again (a new search by tag would miss
+                // them, as they are inactive).
+                foreach (GameObject obj in ignoreObjects)
                 {
-                    // The tag is searched again, and since hidden objects are inactive they are
-                    // not found. The objects are then reactivated.
-                    GameObject[] ignoreObjects = GameObject.FindGameObjectsWithTag(ignoreTag.Value);
-                    foreach (GameObject obj in ignoreObjects)
-                    {
-                        obj.SetActive(true);
-                    }
+                    obj.SetActive(true);
                 }
             }
 

@@ -27,12 +27,13 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             Camera cam = cameraObject.Value.GetComponent<Camera>();
+            GameObject[] ignoredObjects = new GameObject[0];
 
             if (!string.IsNullOrEmpty(ignoreTag.Value))
             {
-                // Only objects that are active are found, so the restore step finds the same set,
-                // as long as nothing else changes the tag in between.
-                GameObject[] ignoredObjects = GameObject.FindGameObjectsWithTag(ignoreTag.Value);
+                // Only objects that are active are found and hidden; the restore step shows this
+                // same set again.
+                ignoredObjects = GameObject.FindGameObjectsWithTag(ignoreTag.Value);
                 foreach (GameObject obj in ignoredObjects)
                 {
                     obj.SetActive(false);
@@ -67,13 +68,9 @@ namespace HutongGames.PlayMaker.Actions
                 RenderTexture.active = null;
                 GameObject.Destroy(rt);
 
-                if (!string.IsNullOrEmpty(ignoreTag.Value))
+                foreach (GameObject obj in ignoredObjects)
                 {
-                    GameObject[] ignoredObjects = GameObject.FindGameObjectsWithTag(ignoreTag.Value);
-                    foreach (GameObject obj in ignoredObjects)
-                    {
-                        obj.SetActive(true);
-                    }
+                    obj.SetActive(true);
                 }
             }
 
