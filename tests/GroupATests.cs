@@ -197,4 +197,274 @@ public class GroupATests : HostTest
         Assert.Equal("MORE", Run(9));
         Assert.Equal("State", Run(5));
     }
+    [Fact]
+    public void GetScritableObjectStoreValueReadsTheNamedFieldByType()
+    {
+        var data = Skills(("Run", 2));
+        data.skills[0].price = 300;
+        data.skills[0].Level2 = 1.5f;
+        FsmInt price = new FsmInt();
+        FsmFloat level2 = new FsmFloat();
+        Fsm(new GetScritableObjectStoreValue(), a => { a.scriptableObject.Value = data; a.elementName.Value = "Run"; a.childElementName.Value = "price"; a.storeIntValue = price; });
+        Fsm(new GetScritableObjectStoreValue(), a => { a.scriptableObject.Value = data; a.elementName.Value = "Run"; a.childElementName.Value = "Level2"; a.storeFloatValue = level2; });
+        Fsm(new GetScritableObjectStoreValue(), a => { a.scriptableObject.Value = data; a.elementName.Value = "Run"; a.childElementName.Value = "nothing"; });
+        Host.Run(1);
+        Assert.Equal(300, price.Value);
+        Assert.Equal(1.5f, level2.Value);
+        Assert.Contains(Debug.messages, m => m.type == LogType.Error && m.message.Contains("Child element not found"));
+    }
+
+    [Fact]
+    public void GetScritableObjectStringValueTurnsAnyFieldIntoText()
+    {
+        var data = Skills(("Run", 3));
+        var text = new FsmString();
+        Fsm(new GetScritableObjectStringValue(), a => { a.scriptableObject.Value = data; a.elementName.Value = "Run"; a.childElementName.Value = "LevelNow"; a.storeStringValue = text; });
+        Host.Run(1);
+        Assert.Equal("3", text.Value);
+    }
+
+    [Fact]
+    public void HighScoreDataIsReadSetOnlyWhenBeatenAndCleared()
+    {
+        var score = ScriptableObject.CreateInstance<ScoreData>();
+        score.maisuu = 10;
+        score.clea = 12.5f;
+        var read = new FsmInt();
+        var readFloat = new FsmFloat();
+        Fsm(new GetScritableobjectHighScoreData(), a => { a.targetScoreData = score; a.fieldName.Value = "maisuu"; a.storeInt = read; });
+        Fsm(new GetScritableobjectHighScoreData(), a => { a.targetScoreData = score; a.fieldName.Value = "clea"; a.storeFloat = readFloat; });
+        Host.Run(1);
+        Assert.Equal(10, read.Value);
+        Assert.Equal(12.5f, readFloat.Value);
+
+        Fsm(new SetScritableobjectHighScoreData(), a => { a.targetScoreData = score; a.fieldName.Value = "maisuu"; a.writeValue.Value = 5; });
+        Fsm(new SetScritableobjectHighScoreData(), a => { a.targetScoreData = score; a.fieldName.Value = "saidai"; a.writeValue.Value = 7; });
+        Host.Run(1);
+        Assert.Equal(10, score.maisuu);
+        Assert.Equal(7, score.saidai);
+
+        Fsm(new DeleteScritableobjectHighScoreData(), a => a.targetScoreData = score);
+        Host.Run(1);
+        Assert.Equal((0, 0, 0f), (score.maisuu, score.saidai, score.clea));
+    }
+
+    [Fact]
+    public void GetSkillLevelStoresTheLevelAndItsStat()
+    {
+        var data = Skills(("Run", 3));
+        data.skills[0].Level2 = 1.5f;
+        var level = new FsmInt();
+        var stat = new FsmFloat();
+        Fsm(new GetSkillLevel(), a => { a.skillData.Value = data; a.skillName.Value = "Run"; a.currentLevel = level; a.skillLevel = stat; });
+        Host.Run(1);
+        Assert.Equal(3, level.Value);
+        Assert.Equal(1.5f, stat.Value);
+    }
+
+    [Fact]
+    public void GetStatusDataAndTimeStoresTheLocalTimeStamp()
+    {
+        var stamp = new FsmString();
+        var before = System.DateTime.Now.ToString("yyyyMMddHHmm");
+        Fsm(new GetStatusDataAndTime(), a => a.dateString = stamp);
+        Host.Run(1);
+        Assert.Equal(16, stamp.Value.Length);
+        Assert.True(string.CompareOrdinal(stamp.Value, before) >= 0);
+    }
+
+    [Fact]
+    public void GetStoreSkillPriceStoresThePrice()
+    {
+        var data = Skills(("a", 1), ("b", 1));
+        data.skills[1].price = 250;
+        var price = new FsmInt();
+        Fsm(new GetStoreSkillPrice(), a => { a.skillData = data; a.skillName.Value = "b"; a.storeSkillPrice = price; });
+        Host.Run(1);
+        Assert.Equal(250, price.Value);
+    }
+
+    [Fact]
+    public void IntIncreaseEventFiresOnlyAboveThePeak()
+    {
+        var value = new FsmInt { Value = 5 };
+        var fsm = Fsm(new IntIncreaseEvent(), a => { a.intVariable = value; a.increaseEvent = Ev("UP"); a.everyFrame = true; }, "UP");
+        value.Value = 4;
+        Host.Run(2);
+        Assert.Equal("State", fsm.ActiveStateName);
+        value.Value = 6;
+        Host.Run(1);
+        Assert.Equal("UP", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void RoundAndTruncateFloatsToDecimalPlaces()
+    {
+        FsmFloat rounded = new FsmFloat(), truncated = new FsmFloat(), byDigits = new FsmFloat(), negativeDigits = new FsmFloat();
+        Fsm(new RoundFloatToDecimalPlaces(), a => { a.floatVariable.Value = 2.346f; a.decimalPlaces.Value = 2; a.storeResult = rounded; });
+        Fsm(new TruncateFloat(), a => { a.inputFloat.Value = 2.346f; a.decimalPlaces.Value = 2; a.resultFloat = truncated; });
+        Fsm(new TruncateFloatByDigits(), a => { a.inputFloat.Value = 2.346f; a.digits.Value = 1; a.resultFloat = byDigits; });
+        Fsm(new TruncateFloatByDigits(), a => { a.inputFloat.Value = 2.946f; a.digits.Value = -3; a.resultFloat = negativeDigits; });
+        Host.Run(1);
+        Assert.Equal(2.35f, rounded.Value, 4);
+        Assert.Equal(2.34f, truncated.Value, 4);
+        Assert.Equal(2.3f, byDigits.Value, 4);
+        Assert.Equal(2f, negativeDigits.Value);
+    }
+
+    [Fact]
+    public void IntSelectorsSendTheEventOfTheFirstMatch()
+    {
+        var select = Fsm(new SelectIntEvent(), a => { a.intVariable.Value = 2; a.intValues = Ints(1, 2, 2); a.events = Events("ONE", "TWO", "TWO_B"); }, "ONE", "TWO", "TWO_B");
+        var byInt = Fsm(new SendEventByInt(), a => { a.intValue.Value = 3; a.intConditions = Ints(3, 3); a.events = Events("A", "B"); }, "A", "B");
+        var compare = Fsm(new SendEventForCompareIntvalue(), a => { a.intVariable.Value = 9; a.compareInts = Ints(9, 9); a.events = Events("X", "Y"); }, "X", "Y");
+        var byString = Fsm(new SendEventForStringValue(), a => { a.stringVariable.Value = "b"; a.stringValues = Strings("a", "b"); a.sendEvents = Events("A", "B"); }, "A", "B");
+        Host.Run(1);
+        Assert.Equal(new[] { "TWO", "A", "X", "B" }, new[] { select.ActiveStateName, byInt.ActiveStateName, compare.ActiveStateName, byString.ActiveStateName });
+    }
+
+    [Fact]
+    public void SelectIntEventLogsMismatchedLists()
+    {
+        var fsm = Fsm(new SelectIntEvent(), a => { a.intVariable.Value = 1; a.intValues = Ints(1, 2); a.events = Events("ONE"); }, "ONE");
+        Host.Run(1);
+        Assert.Equal("State", fsm.ActiveStateName);
+        Assert.Contains(Debug.messages, m => m.type == LogType.Error);
+    }
+
+    [Fact]
+    public void SendEventForCompareIntvalueKeepsWatchingEveryFrame()
+    {
+        var value = new FsmInt { Value = 0 };
+        var fsm = Fsm(new SendEventForCompareIntvalue(), a => { a.intVariable = value; a.compareInts = Ints(4); a.events = Events("FOUR"); a.everyFrame = true; }, "FOUR");
+        Host.Run(2);
+        value.Value = 4;
+        Host.Run(1);
+        Assert.Equal("FOUR", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void SelectMultiSendEventNeverPicksAZeroWeight()
+    {
+        for (int i = 0; i < 20; i++)
+        {
+            Host.Reset();
+            var fsm = Fsm(new SelectMultiSendEvent(), a => { a.events = Events("A", "B", "C"); a.probabilities = new FsmFloat[] { 1f, 0f, 1f }; }, "A", "B", "C");
+            Host.Run(1);
+            Assert.NotEqual("B", fsm.ActiveStateName);
+            Assert.NotEqual("State", fsm.ActiveStateName);
+        }
+    }
+
+    [Fact]
+    public void SelectRandomStringMultiPicksWithinTheCount()
+    {
+        var result = new FsmString();
+        for (int i = 0; i < 20; i++)
+        {
+            Fsm(new SelectRandomStringMulti(), a => { a.stringCount.Value = 2; a.strings = Strings("a", "b", "never"); a.storeResult = result; });
+            Host.Run(1);
+            Assert.Contains(result.Value, new[] { "a", "b" });
+        }
+    }
+
+    [Fact]
+    public void SendEventBasedOnScriptableObjectBoolReadsTheNamedSkill()
+    {
+        var data = Skills(("a", 1), ("b", 1));
+        data.skills[1].isLearned = true;
+        var on = Fsm(new SendEventBasedOnScriptableObjectBool(), a => { a.skillData = data; a.elementName.Value = "b"; a.onEvent = Ev("ON"); a.offEvent = Ev("OFF"); }, "ON", "OFF");
+        var off = Fsm(new SendEventBasedOnScriptableObjectBool(), a => { a.skillData = data; a.elementName.Value = "a"; a.onEvent = Ev("ON"); a.offEvent = Ev("OFF"); }, "ON", "OFF");
+        Host.Run(1);
+        Assert.Equal(("ON", "OFF"), (on.ActiveStateName, off.ActiveStateName));
+    }
+
+    [Fact]
+    public void SendEventForTutorealDataReadsTheNamedFlag()
+    {
+        var data = ScriptableObject.CreateInstance<TutorealData>();
+        data.menu = true;
+        var on = Fsm(new SendEventForTutorealData(), a => { a.tutorealData = data; a.boolFieldName.Value = "menu"; a.trueEvent = Ev("T"); a.falseEvent = Ev("F"); }, "T", "F");
+        var off = Fsm(new SendEventForTutorealData(), a => { a.tutorealData = data; a.boolFieldName.Value = "slow"; a.trueEvent = Ev("T"); a.falseEvent = Ev("F"); }, "T", "F");
+        var bad = Fsm(new SendEventForTutorealData(), a => { a.tutorealData = data; a.boolFieldName.Value = "nope"; a.trueEvent = Ev("T"); a.falseEvent = Ev("F"); }, "T", "F");
+        Host.Run(1);
+        Assert.Equal(("T", "F", "State"), (on.ActiveStateName, off.ActiveStateName, bad.ActiveStateName));
+    }
+
+    [Fact]
+    public void SetAlarmForTimeSendEventCountsDownInRealTime()
+    {
+        var remaining = new FsmFloat();
+        var fsm = Fsm(new SetAlarmForTimeSendEvent(), a => { a.time.Value = 1f; a.decreaseAmount.Value = 2f; a.remainingTime = remaining; a.sendEvent = Ev("RING"); }, "RING");
+        Time.timeScale = 0f;
+        Host.Run(10);
+        Assert.Equal(0.6f, remaining.Value, 3);
+        Host.Run(15);
+        Assert.Equal("RING", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void SetBoolAtIndexFalseClearsTheIndexAndLogsOutOfRange()
+    {
+        var flags = Bools(true, true);
+        Fsm(new SetBoolAtIndexFalse(), a => { a.index.Value = 1; a.boolVariables = flags; });
+        Fsm(new SetBoolAtIndexFalse(), a => { a.index.Value = 2; a.boolVariables = flags; });
+        Host.Run(1);
+        Assert.Equal(new[] { true, false }, System.Array.ConvertAll(flags, b => b.Value));
+        Assert.Contains(Debug.messages, m => m.type == LogType.Error && m.message.Contains("Index out of range"));
+    }
+
+    [Fact]
+    public void SetBoolByNumberSetsTheClampedIndexAndTellsWhatItWas()
+    {
+        var flags = Bools(true, false);
+        var first = Fsm(new SetBoolByNumber(), a => { a.number.Value = 5; a.boolVariables = flags; a.isTrue = Ev("WAS_TRUE"); a.isFalse = Ev("WAS_FALSE"); }, "WAS_TRUE", "WAS_FALSE");
+        Host.Run(1);
+        Assert.Equal("WAS_FALSE", first.ActiveStateName);
+        Assert.True(flags[1].Value);
+        var again = Fsm(new SetBoolByNumber(), a => { a.number.Value = 1; a.boolVariables = flags; a.isTrue = Ev("WAS_TRUE"); a.isFalse = Ev("WAS_FALSE"); }, "WAS_TRUE", "WAS_FALSE");
+        Host.Run(1);
+        Assert.Equal("WAS_TRUE", again.ActiveStateName);
+    }
+
+    [Fact]
+    public void SetBoolByNumberSendsAllTrueWhenNoOtherEventLeavesTheState()
+    {
+        var flags = Bools(true, false);
+        var fsm = Fsm(new SetBoolByNumber(), a => { a.number.Value = 1; a.boolVariables = flags; a.allTrueEvent = Ev("ALL"); }, "ALL");
+        Host.Run(1);
+        Assert.Equal("ALL", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void SetBoolByNumberForFalseClampsTheIndex()
+    {
+        var flags = Bools(true, true);
+        Fsm(new SetBoolByNumberForFalse(), a => { a.number.Value = -4; a.boolVariables = flags; });
+        Host.Run(1);
+        Assert.Equal(new[] { false, true }, System.Array.ConvertAll(flags, b => b.Value));
+    }
+
+    [Fact]
+    public void SetBoolValueForMultiSetsEveryBoolEveryFrame()
+    {
+        var flags = Bools(false, false);
+        Fsm(new SetBoolValueForMulti(), a => { a.boolVariables = flags; a.boolValue.Value = true; a.everyFrame = true; });
+        Host.Run(1);
+        flags[0].Value = false;
+        Host.Run(1);
+        Assert.Equal(new[] { true, true }, System.Array.ConvertAll(flags, b => b.Value));
+    }
+
+    [Fact]
+    public void SetColorForAlphaMapsAndClamps()
+    {
+        var color = new FsmColor { Value = Color.white };
+        var other = new FsmColor { Value = Color.white };
+        Fsm(new SetColorForAlpha(), a => { a.colorVariable = color; a.alphaValue.Value = 51; });
+        Fsm(new SetColorForAlpha(), a => { a.colorVariable = other; a.alphaValue.Value = 400; });
+        Host.Run(1);
+        Assert.Equal(0.2f, color.Value.a, 4);
+        Assert.Equal(1f, other.Value.a);
+    }
 }
