@@ -467,4 +467,219 @@ public class GroupATests : HostTest
         Assert.Equal(0.2f, color.Value.a, 4);
         Assert.Equal(1f, other.Value.a);
     }
+    [Fact]
+    public void StageFlagsAreReadSetAndCleared()
+    {
+        var stages = Stages(("s1", false), ("s2", true));
+        Fsm(new SetEventBoolToScriptableObject(), a => { a.targetScriptableObject = stages; a.eventName.Value = "s1"; a.setValue.Value = true; });
+        Host.Run(1);
+        Assert.True(stages.GetEventBool("s1"));
+        var read = Fsm(new GetEventBoolFromScriptableObjectAndSendEvent(), a => { a.targetScriptableObject = stages; a.eventName.Value = "s1"; a.trueEvent = Ev("T"); a.falseEvent = Ev("F"); }, "T", "F");
+        var unknown = Fsm(new GetEventBoolFromScriptableObjectAndSendEvent(), a => { a.targetScriptableObject = stages; a.eventName.Value = "none"; a.trueEvent = Ev("T"); a.falseEvent = Ev("F"); }, "T", "F");
+        Host.Run(1);
+        Assert.Equal(("T", "F"), (read.ActiveStateName, unknown.ActiveStateName));
+        Fsm(new DeleteStage(), a => a.stageData = stages);
+        Host.Run(1);
+        Assert.False(stages.GetEventBool("s1") || stages.GetEventBool("s2"));
+    }
+
+    [Fact]
+    public void ScoreAndSkillDataAreReset()
+    {
+        var score = ScriptableObject.CreateInstance<ScoreData>();
+        score.saidai = score.satuei = 3;
+        score.clea = 2f;
+        var skills = Skills(("a", 3));
+        skills.skills[0].isLearned = true;
+        Fsm(new DeleteScore(), a => a.scoreData = score);
+        Fsm(new DeleteScriptableObjectData(), a => a.skillDataObject.Value = skills);
+        Host.Run(1);
+        Assert.Equal((0, 0, 0f), (score.saidai, score.satuei, score.clea));
+        Assert.Equal((1, false), (skills.skills[0].LevelNow, skills.skills[0].isLearned));
+    }
+
+    [Fact]
+    public void TutorialFlagsAreSetComparedAndCleared()
+    {
+        var data = ScriptableObject.CreateInstance<TutorealData>();
+        foreach (var f in typeof(TutorealData).GetFields()) f.SetValue(data, true);
+        data.menu = false;
+        var notAll = Fsm(new CompareTutorialData(), a => { a.tutorealData = data; a.allTrueEvent = Ev("ALL"); }, "ALL");
+        Host.Run(1);
+        Assert.Equal("State", notAll.ActiveStateName);
+        Fsm(new SetTutorialData(), a => { a.tutorealData = data; a.boolFieldName.Value = "menu"; a.boolValue.Value = true; });
+        Fsm(new SetTutorialData(), a => { a.tutorealData = data; a.boolFieldName.Value = "missing"; a.boolValue.Value = true; });
+        Host.Run(1);
+        Assert.True(data.menu);
+        Assert.Contains(Debug.messages, m => m.type == LogType.Error && m.message.Contains("missing"));
+        var all = Fsm(new CompareTutorialData(), a => { a.tutorealData = data; a.allTrueEvent = Ev("ALL"); }, "ALL");
+        Host.Run(1);
+        Assert.Equal("ALL", all.ActiveStateName);
+        Fsm(new DeleteTutorialData(), a => a.tutorealData = data);
+        Host.Run(1);
+        Assert.All(typeof(TutorealData).GetFields(), f => Assert.False((bool)f.GetValue(data)));
+    }
+
+    [Fact]
+    public void DiceRollSendsSuccessAtOrBelowTheBorder()
+    {
+        var roll = new FsmInt();
+        for (int i = 0; i < 20; i++)
+        {
+            Host.Reset();
+            var fsm = Fsm(new DiceRoll(), a => { a.successBorderValue.Value = 50; a.storeResult = roll; a.successEvent = Ev("WIN"); a.failureEvent = Ev("LOSE"); }, "WIN", "LOSE");
+            Host.Run(1);
+            Assert.InRange(roll.Value, 1, 100);
+            Assert.Equal(roll.Value <= 50 ? "WIN" : "LOSE", fsm.ActiveStateName);
+        }
+    }
+
+    [Fact]
+    public void OptionDataIsWrittenAndReadByFieldName()
+    {
+        var options = ScriptableObject.CreateInstance<OptionData>();
+        Fsm(new SetOptionScritableobjectData(), a => { a.optionData = options; a.variableName.Value = "bgm"; a.floatValue.Value = 0.7f; });
+        Fsm(new SetOptionScritableobjectData(), a => { a.optionData = options; a.variableName.Value = "chara"; a.intValue.Value = 3; });
+        Fsm(new SetOptionScritableobjectData(), a => { a.optionData = options; a.variableName.Value = "full"; a.boolValue.Value = true; });
+        var unknown = Fsm(new SetOptionScritableobjectData(), a => { a.optionData = options; a.variableName.Value = "nope"; a.errorEvent = Ev("ERR"); }, "ERR");
+        Host.Run(1);
+        Assert.Equal((0.7f, 3, true), (options.bgm, options.chara, options.full));
+        Assert.Equal("ERR", unknown.ActiveStateName);
+
+        var bgm = new FsmFloat();
+        var chara = new FsmInt();
+        Fsm(new GetOptionScritableobjectData(), a => { a.optionData = options; a.variableName.Value = "bgm"; a.storeFloat = bgm; });
+        Fsm(new GetOptionScritableobjectData(), a => { a.optionData = options; a.variableName.Value = "chara"; a.storeInt = chara; });
+        var wrongType = Fsm(new GetOptionScritableobjectData(), a => { a.optionData = options; a.variableName.Value = "full"; a.storeBool = new FsmBool { UseVariable = true }; a.errorEvent = Ev("ERR"); }, "ERR");
+        Host.Run(1);
+        Assert.Equal((0.7f, 3), (bgm.Value, chara.Value));
+        Assert.Equal("ERR", wrongType.ActiveStateName);
+    }
+
+    [Fact]
+    public void GetScritableObjectSkillForDescriptionCopiesTheDescription()
+    {
+        var data = Skills(("Run", 1));
+        data.skills[0].Description = "Runs faster";
+        var text = new FsmString();
+        Fsm(new GetScritableObjectSkillForDescription(), a => { a.skillDataObject.Value = data; a.skillName.Value = "Run"; a.descriptionVariable = text; });
+        Host.Run(1);
+        Assert.Equal("Runs faster", text.Value);
+    }
+
+    [Fact]
+    public void SkillProgressCountsLevelsAboveOneOverTheUsableLevels()
+    {
+        var data = Skills(("a", 2), ("b", 1), ("fixed", 1));
+        data.skills[0].LevelMAX = 3;
+        data.skills[1].LevelMAX = 3;
+        data.skills[2].LevelMAX = 1;
+        var progress = new FsmFloat();
+        var text = new GameObject("Text").AddComponent<Text>();
+        var fill = new GameObject("Fill").AddComponent<Image>();
+        Fsm(new GetScritableObjectSkillLevelProgressToFloat(), a => { a.skillData = data; a.progressResult = progress; a.progressText = text; a.progressFillImage = fill; });
+        Host.Run(1);
+        Assert.Equal(25f, progress.Value);
+        Assert.Equal("25.0 %", text.text);
+        Assert.Equal(0.25f, fill.fillAmount);
+    }
+
+    [Fact]
+    public void PercentAndRangeMappingStoreTheirResults()
+    {
+        FsmFloat half = new FsmFloat(), over = new FsmFloat(), mapped = new FsmFloat(), input = new FsmFloat { Value = 2f };
+        Fsm(new SetFloatByPercent(), a => { a.baseFloat.Value = 80f; a.percent.Value = 25f; a.result = half; });
+        Fsm(new SetFloatByPercent(), a => { a.baseFloat.Value = 80f; a.percent.Value = 150f; a.result = over; });
+        Fsm(new SetFloatValueForMaxAndMin(), a => { a.floatValue = input; a.minValue.Value = 10f; a.maxValue.Value = 20f; a.result = mapped; });
+        Host.Run(1);
+        Assert.Equal((20f, 80f, 20f, 1f), (half.Value, over.Value, mapped.Value, input.Value));
+    }
+
+    [Fact]
+    public void SetGameObjectValueTakesTheOwnerOrTheGivenObject()
+    {
+        var owner = new GameObject("Me");
+        var other = new GameObject("Other");
+        var fromOwner = new FsmGameObject();
+        var fromValue = new FsmGameObject { Value = owner };
+        FsmOn(owner, new SetGameObjectValue(), a => { a.gameObjectVariable = fromOwner; a.useOwner = true; a.newValue.Value = other; });
+        Fsm(new SetGameObjectValue(), a => { a.gameObjectVariable = fromValue; a.newValue.Value = other; });
+        Host.Run(1);
+        Assert.Same(owner, fromOwner.Value);
+        Assert.Same(other, fromValue.Value);
+    }
+
+    [Fact]
+    public void SetIntCommaForStringGroupsThousands()
+    {
+        FsmString big = new FsmString(), negative = new FsmString();
+        Fsm(new SetIntCommaForString(), a => { a.intVariable.Value = 1234567; a.storeResult = big; });
+        Fsm(new SetIntCommaForString(), a => { a.intVariable.Value = -123456; a.storeResult = negative; });
+        Host.Run(1);
+        Assert.Equal(("1,234,567", "-123,456"), (big.Value, negative.Value));
+    }
+
+    [Fact]
+    public void SetRectValueCopiesEveryFrame()
+    {
+        var source = new FsmRect { Value = new Rect(1, 2, 3, 4) };
+        var target = new FsmRect();
+        Fsm(new SetRectValue(), a => { a.rectVariable = target; a.rectValue = source; a.everyFrame = true; });
+        Host.Run(1);
+        source.Value = new Rect(5, 6, 7, 8);
+        Host.Run(1);
+        Assert.Equal(new Rect(5, 6, 7, 8), target.Value);
+    }
+
+    [Fact]
+    public void SetSkillPriceStoreForLevelPicksThePriceOfTheLevel()
+    {
+        var data = Skills(("Run", 1));
+        data.skills[0].Price2 = 500;
+        FsmInt price = new FsmInt(), unsupported = new FsmInt { Value = 9 };
+        Fsm(new SetSkillPriceStoreForLevel(), a => { a.skillData = data; a.skillName.Value = "Run"; a.level.Value = 2; a.price = price; });
+        Fsm(new SetSkillPriceStoreForLevel(), a => { a.skillData = data; a.skillName.Value = "Run"; a.level.Value = 4; a.price = unsupported; });
+        Host.Run(1);
+        Assert.Equal((500, 0), (price.Value, unsupported.Value));
+    }
+
+    [Fact]
+    public void StringListsAreIndexedWithRangeChecks()
+    {
+        FsmString picked = new FsmString(), stored = new FsmString(), miscounted = new FsmString { Value = "kept" };
+        Fsm(new SetStringValueForMultiString(), a => { a.index.Value = 1; a.stringCount.Value = 2; a.strings = Strings("a", "b"); a.storeString = picked; });
+        Fsm(new SetStringValueForMultiString(), a => { a.index.Value = 0; a.stringCount.Value = 3; a.strings = Strings("a", "b"); a.storeString = miscounted; });
+        Fsm(new StoreStringsByIndex(), a => { a.index.Value = 0; a.stringArray = Strings("x"); a.resultString = stored; });
+        Fsm(new StoreStringsByIndex(), a => { a.index.Value = 3; a.stringArray = Strings("x"); a.resultString = new FsmString(); });
+        Host.Run(1);
+        Assert.Equal(("b", "x", "kept"), (picked.Value, stored.Value, miscounted.Value));
+        Assert.Contains(Debug.messages, m => m.message.Contains("String count does not match"));
+        Assert.Contains(Debug.messages, m => m.message.Contains("Index is out of range"));
+    }
+
+    [Fact]
+    public void SetTimerCountsDownAsMinutesAndSeconds()
+    {
+        var text = new FsmString();
+        var fsm = Fsm(new SetTimer(), a => { a.minutes.Value = 1; a.seconds.Value = 1; a.timeString = text; a.timerFinishedEvent = Ev("TIME_UP"); }, "TIME_UP");
+        Host.Run(1, 0.5f);
+        Assert.Equal("01:00", text.Value);
+        Host.Run(2, 0.5f);
+        Assert.Equal("00:59", text.Value);
+        Host.Run(122, 0.5f);
+        Assert.Equal("00:00", text.Value);
+        Assert.Equal("TIME_UP", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void StringtypeWritterForTimelineTypesAtItsSpeedThenSendsTheEvent()
+    {
+        var text = new FsmString();
+        var fsm = Fsm(new StringtypeWritterForTimeline(), a => { a.BaseString.Value = "abc"; a.ResultString = text; a.TypingSpeed.Value = 10f; a.finishEvent = Ev("TYPED"); }, "TYPED");
+        Host.Run(4, 0.04f);
+        Assert.Equal("a", text.Value);
+        Host.Run(6, 0.04f);
+        Assert.Equal("abc", text.Value);
+        Assert.Equal("TYPED", fsm.ActiveStateName);
+    }
 }
