@@ -93,6 +93,7 @@ namespace HutongGames.PlayMaker.Actions
                 audioSource = Owner.gameObject.AddComponent<AudioSource>();
             }
 
+            currentBgmIndex = initialBgmIndex.Value;
             PlayBgm(initialBgmIndex.Value);
 
             // Finishing here stops OnUpdate from running for this action, so isFadingOut is set
@@ -119,8 +120,7 @@ namespace HutongGames.PlayMaker.Actions
 
         private void ChangeBgm()
         {
-            // currentBgmIndex starts at 0, not at initialBgmIndex, so the first click plays track
-            // 1 no matter which track played first.
+            // Moves on from the track now playing, wrapping to the first after the last.
             currentBgmIndex++;
             if (currentBgmIndex >= numBgms.Value)
             {
