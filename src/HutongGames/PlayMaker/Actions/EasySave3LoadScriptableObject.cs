@@ -11,7 +11,7 @@ namespace HutongGames.PlayMaker.Actions
         public FsmString saveKey;
 
         [UIHint(UIHint.Variable)] [ObjectType(typeof(ScriptableObject))] [Tooltip("Store the loaded ScriptableObject")]
-        public Object storeResult;
+        public FsmObject storeResult;
 
         public override void OnEnter()
         {
@@ -31,7 +31,7 @@ namespace HutongGames.PlayMaker.Actions
             }
 
             // キーが存在する場合のみ読み込み
-            storeResult = (Object)ES3.Load(saveKey.Value);
+            storeResult.Value = (Object)ES3.Load(saveKey.Value);
             Finish();
         }
     }
