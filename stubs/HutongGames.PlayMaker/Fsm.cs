@@ -169,6 +169,10 @@ namespace HutongGames.PlayMaker
 
         public void LogError(string text) => Debug.LogError($"{Fsm?.Name} : {State?.Name} : {GetType().Name} : {text}");
         public void LogWarning(string text) => Debug.LogWarning($"{Fsm?.Name} : {State?.Name} : {GetType().Name} : {text}");
+
+        // An empty or missing tag matches any collider.
+        public static bool TagMatches(FsmString tag, Collider other) =>
+            string.IsNullOrEmpty(tag.Value) || other.CompareTag(tag.Value);
     }
 }
 
@@ -182,6 +186,13 @@ public class PlayMakerFSM : MonoBehaviour
     public string ActiveStateName => Fsm.ActiveStateName;
 
     public void SendEvent(string eventName) => Fsm.Event(eventName);
+
+    // The object's event proxy of that type, added if it has none yet.
+    public static T GetEventHandlerComponent<T>(GameObject go) where T : PlayMakerProxyBase
+    {
+        var proxy = go.GetComponent<T>();
+        return proxy != null ? proxy : go.AddComponent<T>();
+    }
 
     void Start() => Fsm.Start();
     void Update() => Fsm.Update();
