@@ -1,16 +1,18 @@
-// Part of the stand-in for PlayMaker (a Unity plug-in, which can't be had here): the base of actions
-// that work on one component of a GameObject, found once and kept until the GameObject changes.
+// Part of the stand-in for PlayMaker (a Unity plug-in), which can't be had here: the base of the
+// actions that work on one component of their target, kept between calls.
 using UnityEngine;
 
 namespace HutongGames.PlayMaker.Actions
 {
-    public abstract partial class ComponentAction<T> : FsmStateAction where T : Component
+    public abstract class ComponentAction<T> : FsmStateAction where T : Component
     {
-        protected GameObject cachedGameObject;
+        GameObject cachedGameObject;
         protected T cachedComponent;
 
-        // Looks the component up again when the GameObject is another one or the kept component
-        // is gone; false (with a warning) when the GameObject has none.
+        protected Renderer renderer => cachedComponent as Renderer;
+
+        // Looks the component up again when the target changed or the cached one is gone; false,
+        // with a warning, when the target has none.
         protected bool UpdateCache(GameObject go)
         {
             if (go == null) return false;
