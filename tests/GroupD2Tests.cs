@@ -277,4 +277,53 @@ public class GroupD2Tests : HostTest
         dropdown.value = 2;
         Assert.Equal("Changed", fsm.ActiveStateName);
     }
+    [Fact]
+    public void UiPanelClickEvent_OnlyLeftPressInsideThePanel()
+    {
+        var panel = Ui("Panel", 500, 500);
+        var fsm = Fsm(new UiPanelClickEvent(), a => { a.uiPanel = panel; a.sendEvent = Ev("Clicked"); a.everyFrame = true; }, "Clicked");
+        Mouse(520, 520);
+        Input.PressMouseButton(1);
+        Host.Run(1);
+        Mouse(600, 520);
+        Input.PressMouseButton(0);
+        Host.Run(1);
+        Assert.Equal("State", fsm.ActiveStateName);
+        Input.ReleaseMouseButton(0);
+        Mouse(520, 520);
+        Input.PressMouseButton(0);
+        Host.Run(1);
+        Assert.Equal("Clicked", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void GetClickedObjectDebug_PrefersTopmostUiThenColliderThenNothing()
+    {
+        var cam = new GameObject("Camera").AddComponent<Camera>();
+        cam.tag = "MainCamera";
+        new GameObject("Cube").AddComponent<BoxCollider>().transform.position = new Vector3(0, 0, 10);
+        var back = Ui("Back", 940, 540);
+        var front = Ui("Front", 1000, 540);
+        var stored = new FsmGameObject();
+        Fsm(new GetClickedObjectDebug(), a => a.storeObject = stored);
+        Mouse(960, 540);
+        Host.Run(1);
+        Assert.Null(stored.Value);
+        Input.PressMouseButton(0);
+        Host.Run(1);
+        Assert.Same(front, stored.Value);
+        Object.Destroy(back);
+        Object.Destroy(front);
+        Input.ReleaseMouseButton(0);
+        Host.Run(1);
+        Input.PressMouseButton(0);
+        Host.Run(1);
+        Assert.Equal("Cube", stored.Value.name);
+        Input.ReleaseMouseButton(0);
+        Mouse(10, 10);
+        Input.PressMouseButton(0);
+        Host.Run(1);
+        Assert.Null(stored.Value);
+        Assert.Equal("Clicked: Nothing", Debug.messages[^1].message);
+    }
 }

@@ -4,23 +4,24 @@ namespace UnityEngine
 {
     public static class RectTransformUtility
     {
-        // A screen point cast onto the rect's plane, in the rect's local space (around its pivot).
-        // On a Screen Space Overlay canvas (no camera) the ray runs straight into the screen, so a
-        // RectTransform's world position is in screen pixels.
-        internal static bool ScreenPointToLocal(RectTransform rect, Vector2 screenPoint, out Vector2 localPoint)
+        // A screen point cast onto the rect's plane, in the rect's local space (around its pivot):
+        // through the camera, or, on a Screen Space Overlay canvas (no camera), straight into the
+        // screen, so that a RectTransform's world position is in screen pixels. False when the ray
+        // misses the plane.
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
             localPoint = Vector2.zero;
-            Vector3 origin = new Vector3(screenPoint.x, screenPoint.y, -100f), direction = Vector3.forward;
+            var ray = cam != null ? cam.ScreenPointToRay(screenPoint) : new Ray(new Vector3(screenPoint.x, screenPoint.y, -100f), Vector3.forward);
             Vector3 normal = rect.rotation * Vector3.back;
-            float facing = Vector3.Dot(direction, normal);
+            float facing = Vector3.Dot(ray.direction, normal);
             if (Mathf.Abs(facing) < 1e-6f) return false;
-            float distance = Vector3.Dot(rect.position - origin, normal) / facing;
+            float distance = Vector3.Dot(rect.position - ray.origin, normal) / facing;
             if (distance < 0f) return false;
-            localPoint = rect.InverseTransformPoint(origin + direction * distance);
+            localPoint = rect.InverseTransformPoint(ray.GetPoint(distance));
             return true;
         }
 
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) =>
-            rect != null && ScreenPointToLocal(rect, screenPoint, out var local) && rect.rect.Contains(local);
+            rect != null && ScreenPointToLocalPointInRectangle(rect, screenPoint, null, out var local) && rect.rect.Contains(local);
     }
 }
