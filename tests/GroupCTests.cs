@@ -1,10 +1,12 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using HighlightPlus;
-using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
-using UnityEngine;
+using HutongGames.PlayMaker;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using UnityEngine;
 using UnityStandardAssets.Water;
 using Xunit;
 
@@ -376,9 +378,16 @@ public class GroupCTests : HostTest
         var mat = image.material;
         Assert.Equal("UI/RoundedCorners", mat.shader.name);
         Assert.Equal(new[] { 15f, 100f, 30f }, new[] { "_Radius", "_Width", "_Height" }.Select(mat.GetFloat));
-        Assert.True(corners.IsRaycastLocationValid(new Vector2(500f, 300f), null));
-        Assert.True(corners.IsRaycastLocationValid(new Vector2(545f, 305f), null));
-        Assert.False(corners.IsRaycastLocationValid(new Vector2(549f, 314f), null));
+        var events = new GameObject("EventSystem").AddComponent<EventSystem>();
+        bool Hit(float x, float y)
+        {
+            var hits = new List<RaycastResult>();
+            events.RaycastAll(new PointerEventData(events) { position = new Vector2(x, y) }, hits);
+            return hits.Count > 0;
+        }
+        Assert.True(Hit(500f, 300f));
+        Assert.True(Hit(545f, 305f));
+        Assert.False(Hit(549f, 314f));
         corners.enabled = false;
         Assert.Null(image.material);
         Assert.False(mat);

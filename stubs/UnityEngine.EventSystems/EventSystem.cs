@@ -2,6 +2,7 @@
 // raycast of the UI under a screen point, and the pointer's entering and leaving of UI objects,
 // which it reports each frame to the objects' EventTriggers.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
@@ -36,7 +37,8 @@ namespace UnityEngine.EventSystems
 
         internal static void Reset() => systems.Clear();
 
-        // Every active UI Graphic whose rect holds the position, the one drawn last (topmost) first:
+        // Every active UI Graphic whose rect holds the position and whose raycast filters let it
+        // through, the one drawn last (topmost) first:
         // roots in scene order, each drawn before its children, children in sibling order.
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
@@ -45,7 +47,8 @@ namespace UnityEngine.EventSystems
             foreach (var go in GameObject.scene.ToArray())
                 if (go.transform.parent == null) Draw(go.transform, drawn);
             for (int i = drawn.Count - 1; i >= 0; i--)
-                if (RectTransformUtility.RectangleContainsScreenPoint(drawn[i].rectTransform, eventData.position))
+                if (RectTransformUtility.RectangleContainsScreenPoint(drawn[i].rectTransform, eventData.position)
+                    && drawn[i].GetComponents<ICanvasRaycastFilter>().All(f => !(f is Behaviour b && b.isActiveAndEnabled) || f.IsRaycastLocationValid(eventData.position, null)))
                     raycastResults.Add(new RaycastResult { gameObject = drawn[i].gameObject });
         }
 
