@@ -343,6 +343,23 @@ public class GroupFTests : HostTest
         Assert.Empty(checker.visibleObjects);
     }
 
+    [Fact]
+    public void ObjectVisibilityPercentageIsTheScreenShareOfTheBounds()
+    {
+        var cam = Cam();
+        var target = Put("Target", 0f, 0f, 10f);
+        var box = target.AddComponent<MeshRenderer>();
+        box.localSize = new Vector3(2f, 2f, 0f);
+        var share = new FsmFloat();
+        Fsm(new ObjectVisibilityPercentage(), a => { a.cameraObject.Value = cam.gameObject; a.targetObject.Value = target; a.visibilityPercentage = share; a.everyFrame = true; });
+        Host.Run(1);
+        // (2 / (20·tan 30°·16/9)) × (2 / (20·tan 30°)) of the screen
+        Assert.Equal(0.016875f, share.Value, 4);
+        box.localSize = new Vector3(100f, 100f, 0f);
+        Host.Run(1);
+        Assert.Equal(1f, share.Value); // each extent is clamped to the screen
+    }
+
     // In view: "Enemy" at (0,0,10) with a collider; one hidden behind a wall; one without a
     // collider; one out of view. Only the first counts for CountVisibleTaggedObjects.
     [Fact]

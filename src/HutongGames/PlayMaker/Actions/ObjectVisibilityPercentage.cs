@@ -89,15 +89,16 @@ namespace HutongGames.PlayMaker.Actions
                 corners[i] = camera.WorldToScreenPoint(corner);
             }
 
-            // Odd-index corners take the negative x extent, so this subtracts the minimum of the
-            // positive-x corners from the maximum of the negative-x corners. Only the clamp keeps
-            // the result between 0 and the screen width.
+            // Even-index corners take the positive x extent and odd ones the negative, so the
+            // width is the maximum of the positive-x corners less the minimum of the negative-x
+            // corners; the height likewise from bit 1 (0, 1, 4, 5 positive y; 2, 3, 6, 7
+            // negative). The clamp keeps each between 0 and the screen size.
             float minX = Mathf.Clamp(
                 Mathf.Max(
-                    corners[1].x, corners[3].x, corners[5].x, corners[7].x
+                    corners[0].x, corners[2].x, corners[4].x, corners[6].x
                 ) -
                 Mathf.Min(
-                    corners[0].x, corners[2].x, corners[4].x, corners[6].x
+                    corners[1].x, corners[3].x, corners[5].x, corners[7].x
                 ),
                 0,
                 Screen.width
@@ -105,10 +106,10 @@ namespace HutongGames.PlayMaker.Actions
 
             float minY = Mathf.Clamp(
                 Mathf.Max(
-                    corners[1].y, corners[3].y, corners[5].y, corners[7].y
+                    corners[0].y, corners[1].y, corners[4].y, corners[5].y
                 ) -
                 Mathf.Min(
-                    corners[0].y, corners[2].y, corners[4].y, corners[6].y
+                    corners[2].y, corners[3].y, corners[6].y, corners[7].y
                 ),
                 0,
                 Screen.height
