@@ -99,6 +99,8 @@ namespace UnityEngine
             Application.Reset();
             QualitySettings.Reset();
             Screen.fullScreen = true;
+            Cursor.lockState = CursorLockMode.None;
+            Cursor.visible = true;
             SceneManager.Reset();
             Tween.KillAll();
         }
