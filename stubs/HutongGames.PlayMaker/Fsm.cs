@@ -65,7 +65,6 @@ namespace HutongGames.PlayMaker
         public string StartState { get; set; }
         public FsmState ActiveState { get; private set; }
         public string ActiveStateName => ActiveState?.Name;
-        public IReadOnlyList<FsmState> States => states;
         public bool HandleFixedUpdate { get; set; }
         public bool HandleLateUpdate { get; set; }
 

@@ -37,7 +37,6 @@ namespace UnityEngine.Timeline
         internal readonly List<TimelineClip> clips = new List<TimelineClip>();
         readonly List<IMarker> markers = new List<IMarker>();
 
-        public IEnumerable<TimelineClip> GetClips() => clips;
         public IEnumerable<IMarker> GetMarkers() => markers;
 
         // A clip of a new T, 5 s long, after the track's last clip; T must be one of the track's

@@ -26,24 +26,21 @@ namespace UnityEngine
         Mouse0, Mouse1, Mouse2
     }
 
-    // The keyboard and mouse as one device: the example and tests press and release keys and
-    // buttons, move the mouse and set axes; a press or a release lasts one frame.
+    // The keyboard and mouse as one device: the example and tests hold keys, press and release
+    // buttons, move the mouse and set axes; a button's press or release lasts one frame.
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly HashSet<int> buttons = new HashSet<int>(), buttonsDown = new HashSet<int>(), buttonsUp = new HashSet<int>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; set; }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => released.Contains(key);
         public static bool GetMouseButton(int button) => buttons.Contains(button);
         public static bool GetMouseButtonDown(int button) => buttonsDown.Contains(button);
         public static bool GetMouseButtonUp(int button) => buttonsUp.Contains(button);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static bool anyKey => held.Count > 0 || buttons.Count > 0;
 
         public static void ResetInputAxes()
         {
@@ -53,16 +50,13 @@ namespace UnityEngine
             EndFrame();
         }
 
-        public static void PressKey(KeyCode key) { if (held.Add(key)) pressed.Add(key); }
-        public static void ReleaseKey(KeyCode key) { if (held.Remove(key)) released.Add(key); }
+        public static void PressKey(KeyCode key) => held.Add(key);
         public static void PressMouseButton(int button) { if (buttons.Add(button)) buttonsDown.Add(button); }
         public static void ReleaseMouseButton(int button) { if (buttons.Remove(button)) buttonsUp.Add(button); }
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 
         internal static void EndFrame()
         {
-            pressed.Clear();
-            released.Clear();
             buttonsDown.Clear();
             buttonsUp.Clear();
         }
@@ -100,6 +94,5 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogException(Exception exception) => Write(LogType.Exception, exception.Message);
     }
 }

@@ -32,7 +32,6 @@ namespace UnityEngine
         // Rows from the bottom, as in Unity.
         public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         public void SetPixel(int x, int y, Color color) => pixels[y * width + x] = color;
-        public Color[] GetPixels() => (Color[])pixels.Clone();
     }
 
     public partial class Sprite
