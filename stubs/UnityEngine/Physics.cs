@@ -50,13 +50,7 @@ namespace UnityEngine
         {
             get
             {
-                var b = new Bounds(transform.TransformPoint(center), Vector3.zero);
-                for (int i = 0; i < 8; i++)
-                {
-                    var corner = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
-                    b.Encapsulate(transform.TransformPoint(center + Vector3.Scale(size, corner)));
-                }
-                return b;
+                return Physics.BoxAround(size * 0.5f, corner => transform.TransformPoint(center + corner));
             }
         }
     }
@@ -135,12 +129,19 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
             Raycast(origin, direction, out _, maxDistance, layerMask);
 
+        // The world box around a box's eight corners, each placed in the world by place.
+        internal static Bounds BoxAround(Vector3 half, System.Func<Vector3, Vector3> place)
+        {
+            var b = new Bounds(place(Vector3.zero), Vector3.zero);
+            for (int i = 0; i < 8; i++)
+                b.Encapsulate(place(new Vector3((i & 1) == 0 ? -half.x : half.x, (i & 2) == 0 ? -half.y : half.y, (i & 4) == 0 ? -half.z : half.z)));
+            return b;
+        }
+
         // The colliders whose bounds meet the box (turned by orientation).
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers)
         {
-            var box = new Bounds(center, Vector3.zero);
-            for (int i = 0; i < 8; i++)
-                box.Encapsulate(center + orientation * new Vector3((i & 1) == 0 ? -halfExtents.x : halfExtents.x, (i & 2) == 0 ? -halfExtents.y : halfExtents.y, (i & 4) == 0 ? -halfExtents.z : halfExtents.z));
+            var box = BoxAround(halfExtents, corner => center + orientation * corner);
             return Colliders(layerMask).Where(c => c.bounds.Intersects(box)).ToArray();
         }
 
