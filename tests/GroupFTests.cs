@@ -355,6 +355,12 @@ public class GroupFTests : HostTest
         Host.Run(1);
         // (2 / (20·tan 30°·16/9)) × (2 / (20·tan 30°)) of the screen
         Assert.Equal(0.016875f, share.Value, 4);
+        target.transform.position = new Vector3(10f * Mathf.Tan(30f * Mathf.Deg2Rad) * 16f / 9f, 0f, 10f);
+        Host.Run(1);
+        Assert.Equal(0.0084375f, share.Value, 4); // centred on the right edge: half on screen
+        target.transform.position = new Vector3(30f, 0f, 10f);
+        Host.Run(1);
+        Assert.Equal(0f, share.Value); // wholly off screen
         box.localSize = new Vector3(100f, 100f, 0f);
         Host.Run(1);
         Assert.Equal(1f, share.Value); // each extent is clamped to the screen

@@ -92,25 +92,26 @@ namespace HutongGames.PlayMaker.Actions
             // Even-index corners take the positive x extent and odd ones the negative, so the
             // width is the maximum of the positive-x corners less the minimum of the negative-x
             // corners; the height likewise from bit 1 (0, 1, 4, 5 positive y; 2, 3, 6, 7
-            // negative). The clamp keeps each between 0 and the screen size.
+            // negative). Each side is clamped to the screen first, so only the part on screen
+            // counts, and the outer clamp keeps each between 0 and the screen size.
             float minX = Mathf.Clamp(
-                Mathf.Max(
+                Mathf.Clamp(Mathf.Max(
                     corners[0].x, corners[2].x, corners[4].x, corners[6].x
-                ) -
-                Mathf.Min(
+                ), 0, Screen.width) -
+                Mathf.Clamp(Mathf.Min(
                     corners[1].x, corners[3].x, corners[5].x, corners[7].x
-                ),
+                ), 0, Screen.width),
                 0,
                 Screen.width
             );
 
             float minY = Mathf.Clamp(
-                Mathf.Max(
+                Mathf.Clamp(Mathf.Max(
                     corners[0].y, corners[1].y, corners[4].y, corners[5].y
-                ) -
-                Mathf.Min(
+                ), 0, Screen.height) -
+                Mathf.Clamp(Mathf.Min(
                     corners[2].y, corners[3].y, corners[6].y, corners[7].y
-                ),
+                ), 0, Screen.height),
                 0,
                 Screen.height
             );
