@@ -187,6 +187,16 @@ public class GroupD1Tests : HostTest
         Host.Run(1, 0.25f);
         Near(0.25f, img.fillAmount);
         Assert.Equal("Done", fsm.ActiveStateName);
+
+        // An amount that ends exactly on the max wraps once, with nothing left over.
+        var exact = UI<Image>();
+        exact.fillAmount = 0.5f;
+        var wraps = new FsmInt();
+        var again = FsmOn(exact.gameObject, new AddUiImageValueFillAmountForAnimationExtend(), a => { a.amount.Value = 0.5f; a.duration.Value = 0.5f; a.countValue = wraps; a.countStop.Value = 3; a.finishEvent = Ev("Done"); }, "Done");
+        Host.Run(4, 0.25f);
+        Assert.Equal(1, wraps.Value);
+        Near(0f, exact.fillAmount);
+        Assert.Equal("Done", again.ActiveStateName);
     }
 
     [Theory]

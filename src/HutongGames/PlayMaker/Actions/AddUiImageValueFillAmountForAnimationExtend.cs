@@ -5,7 +5,7 @@ using HutongGames.PlayMaker;
 namespace HutongGames.PlayMaker.Actions
 {
     /// <summary>
-    /// Fills toward maxValue. If amount would pass it, the bar counts a wrap in countValue,
+    /// Fills toward maxValue. If amount would reach or pass it, the bar counts a wrap in countValue,
     /// restarts at minValue and animates the leftover amount.
     /// </summary>
     [ActionCategory(ActionCategory.UI)]
@@ -89,8 +89,8 @@ namespace HutongGames.PlayMaker.Actions
             elapsedTime = 0f;
             isResetting = false;
 
-            // Adjust target amount if exceeding max value
-            if (startFillAmount + totalAmountToAdd > maxValue.Value)
+            // Adjust target amount if reaching or exceeding max value
+            if (startFillAmount + totalAmountToAdd >= maxValue.Value)
             {
                 // Example: start 0.8, amount 0.5 and max 1 give 1.3. The first leg runs to 1, and
                 // the 0.3 left over becomes the second leg, starting from minValue.
