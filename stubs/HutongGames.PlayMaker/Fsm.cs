@@ -149,7 +149,6 @@ namespace HutongGames.PlayMaker
         public FsmState State { get; internal set; }
         public GameObject Owner => Fsm?.GameObject;
         public bool Finished { get; internal set; }
-        public bool Enabled { get; set; } = true;
 
         public virtual void Reset() { }
         public virtual void OnPreprocess() { }

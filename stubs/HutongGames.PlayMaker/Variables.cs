@@ -151,13 +151,6 @@ namespace HutongGames.PlayMaker
         public object[] Values { get; set; } = new object[0];
         public int Length => Values == null ? 0 : Values.Length;
         public object Get(int index) => Values[index];
-        public void Set(int index, object value) => Values[index] = value;
-        public void Resize(int newLength)
-        {
-            var values = Values ?? new object[0];
-            System.Array.Resize(ref values, newLength);
-            Values = values;
-        }
         public override object RawValue { get => Values; set => Values = (object[])value; }
         public override string ToString() => "Array[" + Length + "]";
     }

@@ -68,7 +68,6 @@ namespace UnityEngine.Playables
 
         public void SetReferenceValue(PropertyName id, Object value) => references[id] = value;
         public Object GetReferenceValue(PropertyName id, out bool idValid) => (idValid = references.TryGetValue(id, out var value)) ? value : null;
-        public void ClearReferenceValue(PropertyName id) => references.Remove(id);
 
         internal override void HostFrame()
         {

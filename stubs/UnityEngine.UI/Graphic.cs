@@ -21,10 +21,7 @@ namespace UnityEngine.UI
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 
-    public partial class RawImage : Graphic
-    {
-        public Texture texture { get; set; }
-    }
+    public partial class RawImage : Graphic { }
 
     public partial class Text : Graphic
     {
@@ -34,10 +31,8 @@ namespace UnityEngine.UI
     public struct ColorBlock
     {
         public Color normalColor { get; set; }
-        public Color highlightedColor { get; set; }
         public Color pressedColor { get; set; }
         public Color selectedColor { get; set; }
-        public Color disabledColor { get; set; }
     }
 
     public partial class Selectable : UIBehaviour
@@ -45,7 +40,7 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
         public Graphic targetGraphic { get; set; }
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
-        public ColorBlock colors { get; set; } = new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, selectedColor = Color.white, disabledColor = Color.white };
+        public ColorBlock colors { get; set; } = new ColorBlock { normalColor = Color.white, pressedColor = Color.white, selectedColor = Color.white };
     }
 
     public partial class Button : Selectable
