@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -113,12 +115,17 @@ public class GroupETests : HostTest
     [Fact]
     public void AudioPlayLoopForSelectPlaysOneOfTheArray()
     {
+        Random.InitState(7);
         AudioClip a = Clip("a", 100), b = Clip("b", 100);
-        var fsm = Fsm(new AudioPlayLoopForSelect(), x => { x.audioClips.Values = new object[] { a, b }; x.loop = true; }, "FINISHED");
+        var fsms = new List<PlayMakerFSM>();
+        for (int i = 0; i < 20; i++)
+            fsms.Add(Fsm(new AudioPlayLoopForSelect(), x => { x.audioClips.Values = new object[] { a, b }; x.loop = true; }, "FINISHED"));
         Host.Run(1);
-        var src = fsm.GetComponent<AudioSource>();
-        Assert.True(src.clip == a || src.clip == b);
-        Assert.True(src.isPlaying && src.loop);
+        var sources = fsms.Select(f => f.GetComponent<AudioSource>()).ToList();
+        Assert.All(sources, src => Assert.True((src.clip == a || src.clip == b) && src.isPlaying && src.loop));
+        // Over several owners each clip of the array is picked.
+        Assert.Contains(sources, src => src.clip == a);
+        Assert.Contains(sources, src => src.clip == b);
     }
 
     [Fact]
@@ -190,12 +197,19 @@ public class GroupETests : HostTest
     [Fact]
     public void SmokeParticlesPlaysAnExtinguishSoundOnStart()
     {
-        var go = new GameObject("Smoke");
-        var src = Source(go, null);
+        Random.InitState(7);
         AudioClip a = Clip("a", 1000), b = Clip("b", 1000);
-        go.AddComponent<SmokeParticles>().extinguishSounds = new[] { a, b };
+        var sources = new List<AudioSource>();
+        for (int i = 0; i < 20; i++)
+        {
+            var go = new GameObject("Smoke");
+            sources.Add(Source(go, null));
+            go.AddComponent<SmokeParticles>().extinguishSounds = new[] { a, b };
+        }
         Host.Run(1);
-        Assert.True(src.clip == a || src.clip == b);
-        Assert.True(src.isPlaying);
+        Assert.All(sources, src => Assert.True((src.clip == a || src.clip == b) && src.isPlaying));
+        // Over several smokes each clip of the array is picked.
+        Assert.Contains(sources, src => src.clip == a);
+        Assert.Contains(sources, src => src.clip == b);
     }
 }

@@ -94,18 +94,19 @@ public class TimelineTests : HostTest
     {
         var timeline = ScriptableObject.CreateInstance<TimelineAsset>();
         var track = timeline.CreateTrack<UITransparencyChangerTrack>("Fade");
-        var fade = Clip<UITransparencyChangerClip>(track, 0, 2);
+        var fade = Clip<UITransparencyChangerClip>(track, 1, 2);
         fade.template.endAlpha = 0f;
         var panel = new GameObject("Panel");
         var image = panel.AddComponent<Image>();
-        var label = new GameObject("Label").AddComponent<Text>();
-        label.transform.SetParent(panel.transform);
         var director = Director(timeline);
         director.SetGenericBinding(track, panel);
         director.Play();
-        Host.Run(5, 0.1f);
+        Host.Run(5, 0.1f); // before the clip: the mixer takes the Graphics under the panel, the image alone
+        var label = new GameObject("Label").AddComponent<Text>();
+        label.transform.SetParent(panel.transform);
+        Host.Run(10, 0.1f);
         Assert.Equal(0.75f, image.color.a, 3);
-        Assert.Equal(0.75f, label.color.a, 3);
+        Assert.Equal(0.75f, label.color.a, 3); // faded by the clip's behaviour alone
         Assert.Equal(1f, fade.template.startAlpha);
     }
 
