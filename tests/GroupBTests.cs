@@ -167,6 +167,7 @@ public class GroupBTests : HostTest
     [Fact]
     public void EyeMovementJittersWithinTheRange()
     {
+        Random.InitState(7);
         var right = new GameObject("R");
         var left = new GameObject("L");
         Fsm(new EyeMovement(), x => { x.rightEye.Value = right; x.leftEye.Value = left; });
