@@ -284,6 +284,15 @@ public class GroupBTests : HostTest
     }
 
     [Fact]
+    public void RotateGameObjectTowardsTargetTurnsFullyWhenStartingWithinExactDistance()
+    {
+        Rotator(Go("Measure", 0f, 0f, 10.5f), out var fsm);
+        Host.Run(1);
+        Assert.Equal(90f, fsm.transform.eulerAngles.y, 0.01f);
+        Assert.Equal("State", fsm.ActiveStateName);
+    }
+
+    [Fact]
     public void SelectIntActiveGameObjectActivatesTheMatchOnly()
     {
         var gos = new[] { new GameObject("A"), new GameObject("B"), new GameObject("C") };

@@ -90,7 +90,7 @@ namespace HutongGames.PlayMaker.Actions
             initialDistance = Vector3.Distance(distanceCalcGo.transform.position, targetGo.transform.position);
 
             // Without everyFrame the rotation is applied once, at t = 0, so the object keeps its
-            // start rotation.
+            // start rotation unless it starts within exactRotationDistance.
             if (!everyFrame)
             {
                 RotateObject();
@@ -115,9 +115,9 @@ namespace HutongGames.PlayMaker.Actions
 
             float distance = Vector3.Distance(distanceCalcGo.transform.position, targetGo.transform.position);
             // t is 0 at the start distance and 1 at exactRotationDistance. Example: starting at 11
-            // with exact set to 1, a distance of 6 gives t = 0.5. If the start distance equals
-            // exactRotationDistance, this divides by zero.
-            float t = Mathf.Clamp01((initialDistance - distance) / (initialDistance - exactRotationDistance.Value));
+            // with exact set to 1, a distance of 6 gives t = 0.5. A start already within
+            // exactRotationDistance takes the target rotation at once.
+            float t = initialDistance > exactRotationDistance.Value ? Mathf.Clamp01((initialDistance - distance) / (initialDistance - exactRotationDistance.Value)) : 1f;
             // Lerp on quaternions is not constant-speed, so the turn rate can vary across t even
             // when distance shrinks steadily.
             Quaternion newRotation = Quaternion.Lerp(initialRotation, targetRot, t);
