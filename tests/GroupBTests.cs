@@ -66,7 +66,8 @@ public class GroupBTests : HostTest
     public void ActivateOneDeactivateOthersKeepsTheFirstActive()
     {
         var gos = new[] { new GameObject("A"), new GameObject("B"), new GameObject("C") };
-        Fsm(new ActivateOneDeactivateOthers(), x => x.gameObjects = System.Array.ConvertAll(gos, g => (FsmGameObject)g));
+        // An entry left unset is passed over.
+        Fsm(new ActivateOneDeactivateOthers(), x => x.gameObjects = new FsmGameObject[] { gos[0], new FsmGameObject(), gos[1], gos[2] });
         Host.Run(1);
         Assert.Equal(new[] { true, false, false }, System.Array.ConvertAll(gos, g => g.activeSelf));
     }
@@ -135,8 +136,11 @@ public class GroupBTests : HostTest
     {
         var action = new ConvertGameObjectToString();
         Fsm(action, x => x.gameObjectVariable.Value = new GameObject("Crate"));
+        var none = new ConvertGameObjectToString();
+        Fsm(none, x => x.stringVariable.Value = "Old");
         Host.Run(1);
         Assert.Equal("Crate", action.stringVariable.Value);
+        Assert.Equal("", none.stringVariable.Value);
     }
 
     [Fact]
@@ -600,8 +604,12 @@ public class GroupBTests : HostTest
             x.gameObjects = new FsmArray { Values = new object[] { new GameObject("A"), new GameObject("B"), new GameObject("C") } };
             x.intValue.Value = 9;
         });
+        // An empty array leaves the string as it was.
+        var empty = new SetStringGameObjectNameForInt();
+        Fsm(empty, x => x.storeString.Value = "Old");
         Host.Run(1);
         Assert.Equal("C", action.storeString.Value);
+        Assert.Equal("Old", empty.storeString.Value);
     }
 
     [Fact]

@@ -55,7 +55,7 @@ namespace HutongGames.PlayMaker.Actions
                     lastActivated = fsmGO.Value;
                     foreach (FsmGameObject go in gameObjects)
                     {
-                        if (go.Value != fsmGO.Value)
+                        if (go.Value != null && go.Value != fsmGO.Value)
                         {
                             go.Value.SetActive(false);
                         }

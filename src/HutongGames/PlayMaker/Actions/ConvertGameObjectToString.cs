@@ -30,8 +30,8 @@ namespace HutongGames.PlayMaker.Actions
         {
             if (gameObjectVariable != null && stringVariable != null)
             {
-                // A null GameObject value throws here, because only the wrappers are checked.
-                stringVariable.Value = gameObjectVariable.Value.name;
+                // A variable that holds no object gives an empty string.
+                stringVariable.Value = gameObjectVariable.Value != null ? gameObjectVariable.Value.name : "";
             }
 
             Finish();

@@ -34,7 +34,7 @@ namespace HutongGames.PlayMaker.Actions
         {
             // Out-of-range ints are clamped below. With four objects, an index of 9 reads the last
             // entry and -2 reads the first.
-            if (gameObjects == null || intValue == null || storeString == null)
+            if (gameObjects == null || gameObjects.Length == 0 || intValue == null || storeString == null)
             {
                 Finish();
                 return;
