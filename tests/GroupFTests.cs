@@ -367,20 +367,23 @@ public class GroupFTests : HostTest
     }
 
     // In view: "Enemy" at (0,0,10) with a collider; one hidden behind a wall; one without a
-    // collider; one out of view. Only the first counts for CountVisibleTaggedObjects.
+    // collider before a wall beyond it; one without a collider alone; one out of view. All but
+    // the hidden one and the one out of view count for CountVisibleTaggedObjects.
     [Fact]
-    public void CountVisibleTaggedObjectsSkipsHiddenAndUnhitObjects()
+    public void CountVisibleTaggedObjectsSkipsHiddenObjectsOnly()
     {
         var cam = Cam();
         Put("Enemy", 0f, 0f, 10f, collider: true);
         Put("Enemy", 2f, 0f, 10f, collider: true);
         Put("Wall", 1f, 0f, 5f, collider: true);
         Put("Enemy", -2f, 0f, 10f);
+        Put("Wall", -3f, 0f, 15f, collider: true);
+        Put("Enemy", 0f, 2f, 10f);
         Put("Enemy", 100f, 0f, 10f, collider: true);
         var count = new FsmInt();
         Fsm(new CountVisibleTaggedObjects(), a => { a.cameraObject.Value = cam.gameObject; a.targetTag.Value = "Enemy"; a.obstacleTag.Value = "Wall"; a.storeResult = count; });
         Host.Run(1);
-        Assert.Equal(1, count.Value);
+        Assert.Equal(3, count.Value);
     }
 
     [Fact]
@@ -391,6 +394,7 @@ public class GroupFTests : HostTest
         Put("Enemy", 0f, 0f, 5f);
         Put("Enemy", 0f, 0f, -5f);
         Put("Obstacle", 0f, 0f, 3f, collider: true);
+        Put("Obstacle", 4.5f, 0f, 12f, collider: true); // beyond (3, 0, 8) on its ray: no block
         var count = new FsmInt();
         Fsm(new GetVisibleObjectsCount(), a => { a.cameraObject.Value = cam.gameObject; a.targetTag.Value = "Enemy"; a.visibleObjectsCount = count; });
         Host.Run(1);
@@ -405,6 +409,7 @@ public class GroupFTests : HostTest
         Put("Enemy", 0f, 0f, 5f);
         Put("Enemy", -3f, 0f, 12f);
         Put("Obstacle", 0f, 0f, 3f, collider: true);
+        Put("Obstacle", 4.5f, 0f, 12f, collider: true); // beyond (3, 0, 8) on its ray: no block
         var best = new FsmGameObject();
         var score = new FsmFloat();
         Fsm(new GetVisibleObjects(), a => { a.cameraObject.Value = cam.gameObject; a.targetTag.Value = "Enemy"; a.closestVisibleObject = best; a.normalizedDistanceFromCenter = score; });

@@ -62,17 +62,23 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     RaycastHit hit;
                     // The ray is cast through the object's screen point, so its direction is the
-                    // camera ray toward the pivot. It is not cut off at the object, so anything
-                    // farther away can be hit.
-                    if (Physics.Raycast(cam.ScreenPointToRay(cam.WorldToScreenPoint(obj.transform.position)), out hit))
+                    // camera ray toward the pivot. It is cut off at the pivot, so nothing beyond
+                    // the object can be hit.
+                    Ray ray = cam.ScreenPointToRay(cam.WorldToScreenPoint(obj.transform.position));
+                    if (Physics.Raycast(ray, out hit, Vector3.Distance(ray.origin, obj.transform.position)))
                     {
                         // Only a hit on an obstacle-tagged collider hides the object. A hit on any
-                        // other object still counts, but a ray that hits nothing does not, even
-                        // for an object that has no collider.
+                        // other object still counts.
                         if (hit.collider.gameObject == obj || hit.collider.tag != obstacleTag.Value)
                         {
                             visibleCount++;
                         }
+                    }
+                    else
+                    {
+                        // Nothing stands between the camera and the pivot, so the object counts,
+                        // even one that has no collider.
+                        visibleCount++;
                     }
                 }
             }

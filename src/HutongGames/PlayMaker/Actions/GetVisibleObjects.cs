@@ -87,9 +87,9 @@ namespace HutongGames.PlayMaker.Actions
                 // rejects points behind the camera, which would otherwise map into range too.
                 if (viewPos.x >= 0 && viewPos.x <= 1 && viewPos.y >= 0 && viewPos.y <= 1 && viewPos.z > 0)
                 {
-                    // The ray has no length limit, so an obstacle beyond the target also hides it.
+                    // The ray ends at the target, so an obstacle beyond it does not hide it.
                     // Objects with no collider are never hit and so are never blocked.
-                    var hits = Physics.RaycastAll(cam.transform.position, target.transform.position - cam.transform.position);
+                    var hits = Physics.RaycastAll(cam.transform.position, target.transform.position - cam.transform.position, Vector3.Distance(cam.transform.position, target.transform.position));
                     bool visible = true;
 
                     foreach (var hit in hits)

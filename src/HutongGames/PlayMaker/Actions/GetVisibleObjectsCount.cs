@@ -79,9 +79,9 @@ namespace HutongGames.PlayMaker.Actions
                 // camera are excluded.
                 if (viewPos.x >= 0 && viewPos.x <= 1 && viewPos.y >= 0 && viewPos.y <= 1 && viewPos.z > 0)
                 {
-                    // The ray is unbounded, so an obstacle past the target also blocks it, and
+                    // The ray ends at the target, so an obstacle past it does not block it, and
                     // targets without colliders are never blocked.
-                    var hits = Physics.RaycastAll(cam.transform.position, target.transform.position - cam.transform.position);
+                    var hits = Physics.RaycastAll(cam.transform.position, target.transform.position - cam.transform.position, Vector3.Distance(cam.transform.position, target.transform.position));
                     bool visible = true;
 
                     foreach (var hit in hits)
