@@ -191,6 +191,10 @@ public class GroupFTests : HostTest
         Fsm(new CinemachinePauseControl(), a => a.pauseControl.Value = false); // owner has no virtual camera
         Host.Run(1);
         Assert.False(brain.enabled);
+        brain.gameObject.tag = "Untagged"; // no main camera: no brain to switch, and no throw
+        FsmOn(vcam.gameObject, new CinemachinePauseControl(), a => a.pauseControl.Value = false);
+        Host.Run(1);
+        Assert.False(brain.enabled);
     }
 
     [Fact]

@@ -62,8 +62,8 @@ namespace HutongGames.PlayMaker.Actions
                 return;
             }
 
-            // Camera.main is null when no camera is tagged MainCamera, and then this line throws.
-            brain = Camera.main.GetComponent<CinemachineBrain>();
+            // Camera.main is null when no camera is tagged MainCamera; there is no brain then.
+            brain = Camera.main != null ? Camera.main.GetComponent<CinemachineBrain>() : null;
             if (brain == null)
             {
                 return;
