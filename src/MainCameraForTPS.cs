@@ -39,7 +39,10 @@ public class MainCameraForTPS : MonoBehaviour
         target.Rotate(Vector3.up * horizontalInput * rotationSpeed);
 
         // 垂直方向のカメラ回転（カメラが前方から上下）
-        transform.RotateAround(target.position, target.right, -verticalInput * rotationSpeed);
+        // The pitch (positive looking down) stays within 89° of level, so the camera never passes
+        // over the pole and turns upside down.
+        float pitch = Vector3.Angle(Vector3.up, transform.forward) - 90f;
+        transform.RotateAround(target.position, target.right, Mathf.Clamp(-verticalInput * rotationSpeed, -89f - pitch, 89f - pitch));
     }
 
     void UpdateCameraPosition()

@@ -270,6 +270,19 @@ public class GroupFTests : HostTest
     }
 
     [Fact]
+    public void MainCameraForTPSStopsShortOfThePole()
+    {
+        var target = Put("Player", 0f, 0f, 0f);
+        var tps = Cam().gameObject.AddComponent<MainCameraForTPS>();
+        tps.target = target.transform;
+        Input.SetAxis("Mouse Y", -2f); // 10° up a frame: 200° in all
+        Host.Run(20);
+        var p = tps.transform.position; // held at 89° up, still behind the target and upright
+        Assert.Equal(5f * Mathf.Sin(89f * Mathf.Deg2Rad), p.y, 3);
+        Assert.True(p.z < 0f && tps.transform.up.y > 0f);
+    }
+
+    [Fact]
     public void MainCameraForTPSIsPulledInFrontOfAnObstacle()
     {
         var target = Put("Player", 0f, 0f, 0f);
