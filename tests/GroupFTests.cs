@@ -58,7 +58,7 @@ public class GroupFTests : HostTest
     }
 
     [Fact]
-    public void CameraZoomForMouseCursorZoomsAndStoresThePreviousFov()
+    public void CameraZoomForMouseCursorZoomsAndStoresTheNewFov()
     {
         var vcam = Vcam();
         var now = new FsmFloat();
@@ -66,7 +66,7 @@ public class GroupFTests : HostTest
         Input.SetAxis("Mouse ScrollWheel", 0.1f);
         Host.Run(1); // OnEnter and the first OnUpdate each zoom
         Assert.Equal(39f, vcam.m_Lens.FieldOfView, 4);
-        Assert.Equal(39.5f, now.Value, 4);
+        Assert.Equal(39f, now.Value, 4);
         Input.SetAxis("Mouse ScrollWheel", -100f);
         Host.Run(1);
         Assert.Equal(50f, vcam.m_Lens.FieldOfView);

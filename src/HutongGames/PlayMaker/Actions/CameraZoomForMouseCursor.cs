@@ -60,6 +60,11 @@ namespace HutongGames.PlayMaker.Actions
             }
 
             DoCameraZoom();
+
+            if (!everyFrame.Value)
+            {
+                Finish();
+            }
         }
 
         public override void OnUpdate()
@@ -79,8 +84,6 @@ namespace HutongGames.PlayMaker.Actions
             {
                 // Calculate the new zoom value based on the scroll wheel input and zoom speed
                 float currentFocalLength = virtualCamera.m_Lens.FieldOfView;
-                // Stores the value read before this frame's change, not the new one.
-                nowFocalLength.Value = currentFocalLength;
 
                 // Scrolling up lowers the field of view, which zooms in. Example: 40 - 0.1 * 5 =
                 // 39.5, clamped to the 5 to 50 range by default.
@@ -88,6 +91,7 @@ namespace HutongGames.PlayMaker.Actions
 
                 // Apply the new FOV to the Cinemachine camera
                 virtualCamera.m_Lens.FieldOfView = newFocalLength;
+                nowFocalLength.Value = newFocalLength;
 
             }
         }
