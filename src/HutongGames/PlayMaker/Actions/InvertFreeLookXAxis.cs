@@ -29,8 +29,6 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            // If the array is present but empty, freeLookCameras keeps its value from the previous
-            // entry, so old cameras could be changed again.
             InitializeFreeLookCameras();
 
             // Check if cameras are not null or empty
@@ -60,6 +58,8 @@ namespace HutongGames.PlayMaker.Actions
         // Initialize the Cinemachine FreeLook cameras from GameObjects
         private void InitializeFreeLookCameras()
         {
+            // The cameras found on an earlier entry are dropped, so an emptied array changes none.
+            freeLookCameras = null;
             // gameObjects is dereferenced without a null check, so the array must be assigned.
             if (gameObjects.Values != null && gameObjects.Length > 0)
             {

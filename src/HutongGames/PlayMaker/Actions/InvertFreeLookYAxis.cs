@@ -64,6 +64,8 @@ namespace HutongGames.PlayMaker.Actions
 
         private void InitializeFreeLookCameras()
         {
+            // The cameras found on an earlier entry are dropped, so an emptied array changes none.
+            freeLookCameras = null;
             if (gameObjects.Values != null && gameObjects.Length > 0)
             {
                 // Slots stay null for empty entries or objects without the component, so the
