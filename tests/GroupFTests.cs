@@ -58,7 +58,7 @@ public class GroupFTests : HostTest
     }
 
     [Fact]
-    public void CameraZoomForMouseCursorZoomsAndStoresThePreviousFov()
+    public void CameraZoomForMouseCursorZoomsAndStoresTheNewFov()
     {
         var vcam = Vcam();
         var now = new FsmFloat();
@@ -66,7 +66,7 @@ public class GroupFTests : HostTest
         Input.SetAxis("Mouse ScrollWheel", 0.1f);
         Host.Run(1); // OnEnter and the first OnUpdate each zoom
         Assert.Equal(39f, vcam.m_Lens.FieldOfView, 4);
-        Assert.Equal(39.5f, now.Value, 4);
+        Assert.Equal(39f, now.Value, 4);
         Input.SetAxis("Mouse ScrollWheel", -100f);
         Host.Run(1);
         Assert.Equal(50f, vcam.m_Lens.FieldOfView);
@@ -191,6 +191,10 @@ public class GroupFTests : HostTest
         Fsm(new CinemachinePauseControl(), a => a.pauseControl.Value = false); // owner has no virtual camera
         Host.Run(1);
         Assert.False(brain.enabled);
+        brain.gameObject.tag = "Untagged"; // no main camera: no brain to switch, and no throw
+        FsmOn(vcam.gameObject, new CinemachinePauseControl(), a => a.pauseControl.Value = false);
+        Host.Run(1);
+        Assert.False(brain.enabled);
     }
 
     [Fact]
@@ -263,6 +267,19 @@ public class GroupFTests : HostTest
         Assert.Equal(5f * Mathf.Sin(10f * Mathf.Deg2Rad), p.y, 4);
         Assert.Equal(5f, p.magnitude, 4);
         Assert.Equal(0f, Vector3.Angle(tps.transform.forward, -p), 1);
+    }
+
+    [Fact]
+    public void MainCameraForTPSStopsShortOfThePole()
+    {
+        var target = Put("Player", 0f, 0f, 0f);
+        var tps = Cam().gameObject.AddComponent<MainCameraForTPS>();
+        tps.target = target.transform;
+        Input.SetAxis("Mouse Y", -2f); // 10° up a frame: 200° in all
+        Host.Run(20);
+        var p = tps.transform.position; // held at 89° up, still behind the target and upright
+        Assert.Equal(5f * Mathf.Sin(89f * Mathf.Deg2Rad), p.y, 3);
+        Assert.True(p.z < 0f && tps.transform.up.y > 0f);
     }
 
     [Fact]
@@ -367,20 +384,23 @@ public class GroupFTests : HostTest
     }
 
     // In view: "Enemy" at (0,0,10) with a collider; one hidden behind a wall; one without a
-    // collider; one out of view. Only the first counts for CountVisibleTaggedObjects.
+    // collider before a wall beyond it; one without a collider alone; one out of view. All but
+    // the hidden one and the one out of view count for CountVisibleTaggedObjects.
     [Fact]
-    public void CountVisibleTaggedObjectsSkipsHiddenAndUnhitObjects()
+    public void CountVisibleTaggedObjectsSkipsHiddenObjectsOnly()
     {
         var cam = Cam();
         Put("Enemy", 0f, 0f, 10f, collider: true);
         Put("Enemy", 2f, 0f, 10f, collider: true);
         Put("Wall", 1f, 0f, 5f, collider: true);
         Put("Enemy", -2f, 0f, 10f);
+        Put("Wall", -3f, 0f, 15f, collider: true);
+        Put("Enemy", 0f, 2f, 10f);
         Put("Enemy", 100f, 0f, 10f, collider: true);
         var count = new FsmInt();
         Fsm(new CountVisibleTaggedObjects(), a => { a.cameraObject.Value = cam.gameObject; a.targetTag.Value = "Enemy"; a.obstacleTag.Value = "Wall"; a.storeResult = count; });
         Host.Run(1);
-        Assert.Equal(1, count.Value);
+        Assert.Equal(3, count.Value);
     }
 
     [Fact]
@@ -391,6 +411,7 @@ public class GroupFTests : HostTest
         Put("Enemy", 0f, 0f, 5f);
         Put("Enemy", 0f, 0f, -5f);
         Put("Obstacle", 0f, 0f, 3f, collider: true);
+        Put("Obstacle", 4.5f, 0f, 12f, collider: true); // beyond (3, 0, 8) on its ray: no block
         var count = new FsmInt();
         Fsm(new GetVisibleObjectsCount(), a => { a.cameraObject.Value = cam.gameObject; a.targetTag.Value = "Enemy"; a.visibleObjectsCount = count; });
         Host.Run(1);
@@ -405,6 +426,7 @@ public class GroupFTests : HostTest
         Put("Enemy", 0f, 0f, 5f);
         Put("Enemy", -3f, 0f, 12f);
         Put("Obstacle", 0f, 0f, 3f, collider: true);
+        Put("Obstacle", 4.5f, 0f, 12f, collider: true); // beyond (3, 0, 8) on its ray: no block
         var best = new FsmGameObject();
         var score = new FsmFloat();
         Fsm(new GetVisibleObjects(), a => { a.cameraObject.Value = cam.gameObject; a.targetTag.Value = "Enemy"; a.closestVisibleObject = best; a.normalizedDistanceFromCenter = score; });
