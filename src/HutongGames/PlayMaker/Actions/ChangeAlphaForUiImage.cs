@@ -50,6 +50,7 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
+            image = null;
             if (go != null)
             {
                 image = go.GetComponent<Image>();
@@ -60,6 +61,11 @@ namespace HutongGames.PlayMaker.Actions
                     image.color = new Color(image.color.r, image.color.g, image.color.b, maxAlpha.Value);
                     startTime = Time.time;
                 }
+            }
+
+            if (image == null)
+            {
+                Finish();
             }
         }
 
