@@ -319,10 +319,15 @@ public class GroupD1Tests : HostTest
             a.uiPanels = new[] { Spec(p1.gameObject), Spec(p2.gameObject) };
             a.colors = new FsmColor[] { Color.red, Color.blue };
         }, "FINISHED");
+        // A count past the arrays' end colours the panels that they hold and finishes.
+        var p3 = UI<Image>("P3");
+        var over = Fsm(new SetUiPanelColorForMulti(), a => { a.numberOfPanels.Value = 3; a.uiPanels = new[] { Spec(p3.gameObject) }; a.colors = new FsmColor[] { Color.red }; }, "FINISHED");
         Host.Run(1);
         Assert.Equal(Color.red, p1.color);
         Assert.Equal(Color.blue, p2.color);
         Assert.Equal("FINISHED", fsm.ActiveStateName);
+        Assert.Equal(Color.red, p3.color);
+        Assert.Equal("FINISHED", over.ActiveStateName);
     }
 
     [Fact]
@@ -401,6 +406,14 @@ public class GroupD1Tests : HostTest
         var fsm = FsmOn(img.gameObject, new ChangeAlphaForUiImage(), a => { a.maxAlpha.Value = 0.8f; a.everyFrame.Value = false; }, "FINISHED");
         Host.Run(1);
         Near(0.8f, img.color.a);
+        Assert.Equal("FINISHED", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void ChangeAlphaForUiImage_WithoutImageFinishes()
+    {
+        var fsm = FsmOn(UI(), new ChangeAlphaForUiImage(), null, "FINISHED");
+        Host.Run(2);
         Assert.Equal("FINISHED", fsm.ActiveStateName);
     }
 
@@ -529,13 +542,16 @@ public class GroupD1Tests : HostTest
     }
 
     [Fact]
-    public void SetAlphaUiTextForTime_WithoutEveryFrameAppliesOneStep()
+    public void SetAlphaUiTextForTime_WithoutEveryFrameFadesOverDurationThenSendsEvent()
     {
         var text = UI<Text>();
         var fsm = FsmOn(text.gameObject, new SetAlphaUiTextForTime(), a => { a.finalAlpha.Value = 0; a.finishedEvent = Ev("Done"); }, "Done", "FINISHED");
-        Host.Run(2, 0.5f);
+        Host.Run(1, 0.5f);
         Near(0.5f, text.color.a);
-        Assert.Equal("FINISHED", fsm.ActiveStateName);
+        Assert.Equal("State", fsm.ActiveStateName);
+        Host.Run(1, 0.5f);
+        Near(0f, text.color.a);
+        Assert.Equal("Done", fsm.ActiveStateName);
     }
 
     [Fact]
