@@ -61,15 +61,6 @@ namespace HutongGames.PlayMaker.Actions
             // Initialize variables
             initialAlpha = uiTexts[0].color.a;
             elapsedTime = 0f;
-
-            if (!everyFrame)
-            {
-                // With everyFrame off, only a single frame's step is applied before finishing. The
-                // text stays partly faded and finishedEvent is not sent unless duration has
-                // already passed.
-                DoChangeAlpha();
-                Finish();
-            }
         }
 
         public override void OnUpdate()
