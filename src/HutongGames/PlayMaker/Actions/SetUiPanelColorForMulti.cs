@@ -38,9 +38,8 @@ namespace HutongGames.PlayMaker.Actions
                 return;
             }
 
-            // The loop follows numberOfPanels, not the array length. A count above the array
-            // length would index past the end.
-            for (int i = 0; i < numberOfPanels.Value; i++)
+            // The loop follows numberOfPanels, up to the arrays' length.
+            for (int i = 0; i < numberOfPanels.Value && i < uiPanels.Length; i++)
             {
                 GameObject go = Fsm.GetOwnerDefaultTarget(uiPanels[i]);
                 if (go != null)
