@@ -131,8 +131,8 @@ public class RoundedCorners : MonoBehaviour, ICanvasRaycastFilter
         var halfHeight = height / 2;
 
         // ポイントが角丸の対象となる領域にあるかを判定
-        var absX = Mathf.Abs(localPoint.x);
-        var absY = Mathf.Abs(localPoint.y);
+        var absX = Mathf.Abs(localPoint.x - rect.center.x);
+        var absY = Mathf.Abs(localPoint.y - rect.center.y);
 
         // 角丸領域内にポイントが存在するかどうかを判定
         if (absX > halfWidth - r && absY > halfHeight - r)

@@ -388,6 +388,10 @@ public class GroupCTests : HostTest
         Assert.True(Hit(500f, 300f));
         Assert.True(Hit(545f, 305f));
         Assert.False(Hit(549f, 314f));
+        // A top-left pivot moves the rect, not where its corners are cut.
+        rt.pivot = new Vector2(0f, 1f);
+        Assert.True(Hit(550f, 285f));
+        Assert.False(Hit(501f, 299f));
         corners.enabled = false;
         Assert.Null(image.material);
         Assert.False(mat);
