@@ -42,6 +42,7 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
+            slider = null;
             if (go != null)
             {
                 slider = go.GetComponent<Slider>();

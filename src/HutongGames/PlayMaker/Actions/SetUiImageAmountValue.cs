@@ -48,13 +48,12 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             GameObject go = Fsm.GetOwnerDefaultTarget(image);
+            imageComponent = null;
             if (go != null)
             {
                 imageComponent = go.GetComponent<Image>();
             }
 
-            // imageComponent keeps its value from an earlier entry, so it only ends up null if no
-            // Image was ever found.
             if (imageComponent == null)
             {
                 LogError("Missing UI Image component.");
