@@ -91,7 +91,7 @@ namespace HutongGames.PlayMaker.Actions
                     }
 
                     // Set alpha for Slider fill (Image component of the fill rect)
-                    Image fillImage = slider.fillRect.GetComponent<Image>();
+                    Image fillImage = slider.fillRect != null ? slider.fillRect.GetComponent<Image>() : null;
                     if (fillImage != null)
                     {
                         Color fillColor = fillImage.color;
