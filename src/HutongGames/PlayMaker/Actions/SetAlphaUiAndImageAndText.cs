@@ -93,7 +93,7 @@ namespace HutongGames.PlayMaker.Actions
 
             // For example, with duration 2, one second in gives t = 0.5, which is halfway between
             // the start and target alpha.
-            float t = Mathf.Clamp01((Time.time - startTime) / duration.Value);
+            float t = duration.Value > 0f ? Mathf.Clamp01((Time.time - startTime) / duration.Value) : 1f;
             float newAlpha = Mathf.Lerp(startAlpha, targetAlpha.Value, t);
 
             if (canvasGroup != null)
