@@ -16,6 +16,8 @@ namespace HutongGames.PlayMaker.Actions
         [Tooltip("The Texture2D image to set")]
         public FsmTexture image;
 
+        private Sprite madeSprite;
+
         public override void Reset()
         {
             button = null;
@@ -37,13 +39,19 @@ namespace HutongGames.PlayMaker.Actions
                     if (tex != null)
                     {
                         // Covers the whole texture with a centred pivot. A new sprite is made on
-                        // every entry.
+                        // every entry; the one made on an earlier entry is destroyed once this
+                        // one replaces it on the same Image.
                         Sprite newSprite = Sprite.Create(
                             tex,
                             new Rect(0, 0, tex.width, tex.height),
                             Vector2.one * 0.5f
                         );
+                        if (madeSprite != null && uiButton.image.sprite == madeSprite)
+                        {
+                            Object.Destroy(madeSprite);
+                        }
                         uiButton.image.sprite = newSprite;
+                        madeSprite = newSprite;
                     }
                     else
                     {
