@@ -5,7 +5,7 @@ namespace HutongGames.PlayMaker.Actions
 {
     /// <summary>
     /// Replaces one material slot on a Renderer with a recoloured copy, so the shared asset and
-    /// other renderers using it keep their colour.
+    /// other renderers using it keep their colour; the slots are put back when the state exits.
     /// </summary>
     [ActionCategory("ClickGame3")]
     [Tooltip("Change the color of a specified material in a Skinned Mesh Renderer component.")]
@@ -27,6 +27,8 @@ namespace HutongGames.PlayMaker.Actions
         public FsmColor newColor;
 
         private Material[] originalMaterials = new Material[0];
+        private Renderer targetRenderer;
+        private Material materialCopy;
         public override void Reset()
         {
             gameObject = null;
@@ -37,6 +39,8 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
+            // Resetting on each entry keeps a failed entry from restoring an earlier run's materials.
+            originalMaterials = new Material[0];
             GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
             if (go != null)
             {
@@ -60,14 +64,15 @@ namespace HutongGames.PlayMaker.Actions
                         Material[] materials = renderer.sharedMaterials;
                         if (materialIndex.Value >= 0 && materialIndex.Value < materials.Length)
                         {
-                            // sharedMaterials returns a new array, so editing this array changes
-                            // nothing until it is assigned back below.
+                            // sharedMaterials returns a new array each time: this one keeps the
+                            // slots as they were for OnExit, and materials is assigned back below.
                             originalMaterials = renderer.sharedMaterials;
-                            originalMaterials[materialIndex.Value] = new Material(materials[materialIndex.Value]);
+                            materials[materialIndex.Value] = materialCopy = new Material(originalMaterials[materialIndex.Value]);
                             // Only the "_Color" property is set; shaders whose main colour uses
                             // another property name will not change.
-                            originalMaterials[materialIndex.Value].SetColor("_Color", newColor.Value);
-                            renderer.sharedMaterials = originalMaterials;
+                            materials[materialIndex.Value].SetColor("_Color", newColor.Value);
+                            renderer.sharedMaterials = materials;
+                            targetRenderer = renderer;
                         }
                         else
                         {
@@ -94,16 +99,16 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnExit()
         {
             // An empty array means OnEnter never swapped a material, so there is nothing to
-            // reassign.
+            // put back.
             if (originalMaterials.Length > 0)
             {
-                // This reads the renderer from the target object itself, not from the named child
-                // used in OnEnter.
-                var renderer = Fsm.GetOwnerDefaultTarget(gameObject).GetComponent<Renderer>();
-                if (renderer != null)
+                // Puts the slots back on the renderer that OnEnter changed (the named child's, if
+                // one was given) and releases the copy made there.
+                if (targetRenderer != null)
                 {
-                    renderer.sharedMaterials = originalMaterials;
+                    targetRenderer.sharedMaterials = originalMaterials;
                 }
+                Object.Destroy(materialCopy);
             }
         }
     }

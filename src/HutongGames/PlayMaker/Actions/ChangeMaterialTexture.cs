@@ -5,7 +5,7 @@ namespace HutongGames.PlayMaker.Actions
 {
     /// <summary>
     /// Replaces one material slot on a Renderer with a copy using newTexture as its main texture,
-    /// leaving the shared asset unchanged.
+    /// leaving the shared asset unchanged; the slots are put back when the state exits.
     /// </summary>
     [ActionCategory("ClickGame3")]
     [Tooltip("Change the texture of a specified material in a Skinned Mesh Renderer component.")]
@@ -27,6 +27,8 @@ namespace HutongGames.PlayMaker.Actions
         public FsmTexture newTexture;
 
         private Material[] originalMaterials = new Material[0];
+        private Renderer targetRenderer;
+        private Material materialCopy;
 
         public override void Reset()
         {
@@ -38,6 +40,8 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
+            // Resetting on each entry keeps a failed entry from restoring an earlier run's materials.
+            originalMaterials = new Material[0];
             GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
             if (go != null)
             {
@@ -61,14 +65,15 @@ namespace HutongGames.PlayMaker.Actions
                         Material[] materials = renderer.sharedMaterials;
                         if (materialIndex.Value >= 0 && materialIndex.Value < materials.Length)
                         {
-                            // sharedMaterials returns a new array, so the slot change takes effect
-                            // only when the array is assigned back below.
+                            // sharedMaterials returns a new array each time: this one keeps the
+                            // slots as they were for OnExit, and materials is assigned back below.
                             originalMaterials = renderer.sharedMaterials;
-                            originalMaterials[materialIndex.Value] = new Material(materials[materialIndex.Value]);
+                            materials[materialIndex.Value] = materialCopy = new Material(originalMaterials[materialIndex.Value]);
                             // mainTexture maps to the shader's main texture property; a null
                             // texture clears it.
-                            originalMaterials[materialIndex.Value].mainTexture = newTexture.Value;
-                            renderer.sharedMaterials = originalMaterials;
+                            materials[materialIndex.Value].mainTexture = newTexture.Value;
+                            renderer.sharedMaterials = materials;
+                            targetRenderer = renderer;
                         }
                         else
                         {
@@ -97,13 +102,13 @@ namespace HutongGames.PlayMaker.Actions
             // An empty array means no texture was swapped on entry, so the renderer is left alone.
             if (originalMaterials.Length > 0)
             {
-                // This reads the renderer from the target object itself, not from the named child
-                // used in OnEnter.
-                var renderer = Fsm.GetOwnerDefaultTarget(gameObject).GetComponent<Renderer>();
-                if (renderer != null)
+                // Puts the slots back on the renderer that OnEnter changed (the named child's, if
+                // one was given) and releases the copy made there.
+                if (targetRenderer != null)
                 {
-                    renderer.sharedMaterials = originalMaterials;
+                    targetRenderer.sharedMaterials = originalMaterials;
                 }
+                Object.Destroy(materialCopy);
             }
         }
     }
