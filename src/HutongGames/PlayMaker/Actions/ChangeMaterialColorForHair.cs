@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using HutongGames.PlayMaker;
 
@@ -28,6 +29,7 @@ namespace HutongGames.PlayMaker.Actions
         public FsmColor newColor;
 
         private Material[] originalMaterials;
+        private readonly List<Material> copies = new List<Material>();
 
         public override void Reset()
         {
@@ -55,23 +57,20 @@ namespace HutongGames.PlayMaker.Actions
                         int materialIndex = FindMaterialIndex(materials, materialName.Value);
                         if (materialIndex >= 0)
                         {
-                            // The array is taken from the first renderer that holds a match; later
-                            // matches write into that same array, by the index each one found.
-                            if (originalMaterials.Length == 0)
-                            {
-                                originalMaterials = renderer.sharedMaterials;
-                            }
+                            // Each renderer that holds a match gets its own array back with only that
+                            // slot replaced; a copy made by an earlier entry is released.
+                            originalMaterials = renderer.sharedMaterials;
                             originalMaterials[materialIndex] = new Material(materials[materialIndex]);
                             originalMaterials[materialIndex].SetColor("_Color", newColor.Value);
+                            renderer.sharedMaterials = originalMaterials;
+                            if (copies.Remove(materials[materialIndex])) Object.Destroy(materials[materialIndex]);
+                            copies.Add(originalMaterials[materialIndex]);
                         }
                         else
                         {
                             Debug.LogError("Material not found: " + materialName.Value);
                         }
                     }
-                    // Every renderer under the child, including inactive ones, is given this same
-                    // array, whatever material layout it had before.
-                    ApplyMaterialsToChildren(childTransform.gameObject, originalMaterials);
                 }
                 else
                 {
@@ -85,14 +84,6 @@ namespace HutongGames.PlayMaker.Actions
             Finish();
         }
 
-        private void ApplyMaterialsToChildren(GameObject parent, Material[] materials)
-        {
-            Renderer[] renderers = parent.GetComponentsInChildren<Renderer>(true);
-            foreach (var renderer in renderers)
-            {
-                renderer.sharedMaterials = materials;
-            }
-        }
         /// <summary>
         /// Returns the first slot whose material name equals the name exactly, or -1. Instanced
         /// materials usually carry an added suffix, so they will not match the plain name.
