@@ -58,7 +58,7 @@ namespace HutongGames.PlayMaker.Actions
 				return;
 			}
 			// An index at or beyond the array length leaves the stored material unchanged.
-			if (renderer.materials.Length > materialIndex.Value && !getSharedMaterial)
+			if (!getSharedMaterial && renderer.materials.Length > materialIndex.Value)
 			{
 				// Reading renderer.materials returns a copy, and the same array is assigned back
 				// unchanged.
@@ -67,7 +67,7 @@ namespace HutongGames.PlayMaker.Actions
 				renderer.materials = materials;
 				return;
 			}
-            if (renderer.materials.Length > materialIndex.Value && getSharedMaterial)
+            if (renderer.sharedMaterials.Length > materialIndex.Value && getSharedMaterial)
             {
                 Material[] materials = renderer.sharedMaterials;
                 material.Value = materials[materialIndex.Value];
