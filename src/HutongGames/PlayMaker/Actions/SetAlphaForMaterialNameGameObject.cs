@@ -68,9 +68,10 @@ namespace HutongGames.PlayMaker.Actions
                 for (int i = 0; i < materials.Length; i++)
                 {
                     // Matching is an exact, case-sensitive comparison against each material name
-                    // as returned by renderer.materials. Every material with a matching name is
-                    // changed, not only the first, and a name with no match changes nothing.
-                    if (materials[i].name == materialName.Value)
+                    // as returned by renderer.materials, with or without the " (Instance)" suffix
+                    // those copies carry. Every material with a matching name is changed, not only
+                    // the first, and a name with no match changes nothing.
+                    if (materials[i].name == materialName.Value || materials[i].name == materialName.Value + " (Instance)")
                     {
                         // Goes through the _Color shader property by name.
                         Color color = materials[i].GetColor("_Color");

@@ -68,9 +68,10 @@ namespace HutongGames.PlayMaker.Actions
 
                 foreach (var excludeName in excludeMaterialNames)
                 {
-                    // Names must match exactly and case-sensitively; the first match is enough to
+                    // Names must match exactly and case-sensitively, with or without the
+                    // " (Instance)" suffix of renderer.materials; the first match is enough to
                     // exclude a material.
-                    if (material.name == excludeName.Value)
+                    if (material.name == excludeName.Value || material.name == excludeName.Value + " (Instance)")
                     {
                         excludeMaterial = true;
                         break;
