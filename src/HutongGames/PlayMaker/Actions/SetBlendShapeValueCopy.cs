@@ -44,14 +44,13 @@ namespace HutongGames.PlayMaker.Actions
                 return;
             }
 
-            // Get the blend shape count (number of blend shapes) from the source
-            int blendShapeCount = sourceRenderer.sharedMesh.blendShapeCount;
+            // Get the blend shape count (number of blend shapes) that both meshes have
+            int blendShapeCount = Mathf.Min(sourceRenderer.sharedMesh.blendShapeCount, targetRenderer.sharedMesh.blendShapeCount);
 
             // Copy blend shape values from the source to the target
             for (int i = 0; i < blendShapeCount; i++)
             {
-                // Indices run over the source's count only, so a target with fewer blend shapes
-                // than the source gets indices it may not have, and extra target shapes stay
+                // Indices run over the smaller count, so shapes that only one mesh has stay
                 // untouched.
                 float sourceBlendShapeValue = sourceRenderer.GetBlendShapeWeight(i);
                 targetRenderer.SetBlendShapeWeight(i, sourceBlendShapeValue);
