@@ -59,17 +59,21 @@ public class GroupCTests : HostTest
     }
 
     [Fact]
-    public void ChangeMaterialColorRecoloursACopyInTheChildsSlot()
+    public void ChangeMaterialColorRecoloursACopyInTheChildsSlotUntilTheStateExits()
     {
         var owner = new GameObject("Owner");
-        Material skin = Mat("Skin"), cloth = Mat("Cloth");
+        Material skin = Mat("Skin"), cloth = Mat("Cloth"), own = Mat("Own");
         var r = Rend<SkinnedMeshRenderer>(Child(owner, "Body"), skin, cloth);
-        FsmOn(owner, new ChangeMaterialColor(), a => { a.childObjectName = "Body"; a.materialIndex = 1; a.newColor = Color.red; }, "FINISHED");
+        var root = Rend<MeshRenderer>(owner, own);
+        var fsm = FsmOn(owner, new ChangeMaterialColor(), a => { a.childObjectName = "Body"; a.materialIndex = 1; a.newColor = Color.red; }, "Done");
         Host.Run(1);
         Assert.Same(skin, r.sharedMaterials[0]);
         Assert.NotSame(cloth, r.sharedMaterials[1]);
         Assert.Equal(Color.red, r.sharedMaterials[1].GetColor("_Color"));
         Assert.Equal(new Color(0.2f, 0.4f, 0.6f), cloth.color);
+        fsm.SendEvent("Done");
+        Assert.Equal(new[] { skin, cloth }, r.sharedMaterials);
+        Assert.Equal(new[] { own }, root.sharedMaterials);
     }
 
     [Fact]
@@ -91,26 +95,34 @@ public class GroupCTests : HostTest
         var head = Child(parent, "Head");
         Material skin = Mat("Skin"), hair = Mat("Hair");
         var r = Rend<SkinnedMeshRenderer>(head, skin, hair);
-        var other = Rend<MeshRenderer>(Child(head, "Ribbon"), Mat("Ribbon"));
+        var ribbon = Mat("Ribbon");
+        var other = Rend<MeshRenderer>(Child(head, "Ribbon"), ribbon);
+        var fringe = Rend<MeshRenderer>(Child(head, "Fringe"), ribbon, skin, hair);
         Fsm(new ChangeMaterialColorForHair(), a => { a.parentObject = parent; a.childObjectName = "Head"; a.materialName = "Hair"; a.newColor = Color.blue; });
         Host.Run(1);
         Assert.Equal(Color.blue, r.sharedMaterials[1].GetColor("_Color"));
         Assert.Equal("Hair", r.sharedMaterials[1].name);
         Assert.NotEqual(Color.blue, hair.color);
-        Assert.Equal(r.sharedMaterials, other.sharedMaterials);
+        Assert.Equal(new[] { ribbon }, other.sharedMaterials);
+        Assert.Equal(new[] { ribbon, skin }, fringe.sharedMaterials.Take(2));
+        Assert.Equal(Color.blue, fringe.sharedMaterials[2].GetColor("_Color"));
         Assert.Contains(Debug.messages, m => m.message == "Material not found: Hair");
     }
 
     [Fact]
-    public void ChangeMaterialTextureGivesACopyTheNewMainTexture()
+    public void ChangeMaterialTextureGivesACopyTheNewMainTextureUntilTheStateExits()
     {
-        var mat = Mat("Skin");
-        var r = Rend<MeshRenderer>(new GameObject("Owner"), mat);
+        Material mat = Mat("Skin"), own = Mat("Own");
+        var root = Rend<MeshRenderer>(new GameObject("Owner"), own);
+        var r = Rend<MeshRenderer>(Child(root.gameObject, "Body"), mat);
         var tex = new Texture2D(2, 2);
-        FsmOn(r.gameObject, new ChangeMaterialTexture(), a => a.newTexture = tex);
+        var fsm = FsmOn(root.gameObject, new ChangeMaterialTexture(), a => { a.childObjectName = "Body"; a.newTexture = tex; }, "Done");
         Host.Run(1);
         Assert.Same(tex, r.sharedMaterial.mainTexture);
         Assert.Null(mat.mainTexture);
+        fsm.SendEvent("Done");
+        Assert.Same(mat, r.sharedMaterial);
+        Assert.Equal(new[] { own }, root.sharedMaterials);
     }
 
     [Fact]
@@ -118,12 +130,15 @@ public class GroupCTests : HostTest
     {
         var owner = new GameObject("Owner");
         var mat = Mat("Skin");
-        var r = Rend<MeshRenderer>(owner, mat, Mat("Eye"));
-        FsmMaterial own = new FsmMaterial(), shared = new FsmMaterial(), past = new FsmMaterial { Value = mat };
+        var eye = Mat("Eye");
+        var r = Rend<MeshRenderer>(owner, mat, eye);
+        FsmMaterial own = new FsmMaterial(), shared = new FsmMaterial(), sharedEye = new FsmMaterial(), past = new FsmMaterial { Value = mat };
+        FsmOn(owner, new GetMaterial(), a => { a.getSharedMaterial = true; a.materialIndex = 1; a.material = sharedEye; });
         FsmOn(owner, new GetMaterial(), a => { a.getSharedMaterial = true; a.material = shared; });
         FsmOn(owner, new GetMaterial(), a => a.material = own);
         FsmOn(owner, new GetMaterial(), a => { a.materialIndex = 2; a.material = past; });
         Host.Run(1);
+        Assert.Same(eye, sharedEye.Value);
         Assert.Same(mat, shared.Value);
         Assert.Equal("Skin (Instance)", own.Value.name);
         Assert.Same(own.Value, r.sharedMaterial);
@@ -152,12 +167,12 @@ public class GroupCTests : HostTest
     }
 
     [Fact]
-    public void SetAlphaForMaterialNameGameObjectMatchesTheInstanceNamesExactly()
+    public void SetAlphaForMaterialNameGameObjectMatchesTheNamesWithOrWithoutTheInstanceSuffix()
     {
-        var r = Rend<MeshRenderer>(new GameObject("Owner"), Mat("A"), Mat("B"), Mat("B"));
-        FsmOn(r.gameObject, new SetAlphaForMaterialNameGameObject(), a => { a.materialNames = new FsmString[] { "A", "B (Instance)" }; a.alpha = 0.5f; }, "FINISHED");
+        var r = Rend<MeshRenderer>(new GameObject("Owner"), Mat("A"), Mat("B"), Mat("C"), Mat("A"));
+        FsmOn(r.gameObject, new SetAlphaForMaterialNameGameObject(), a => { a.materialNames = new FsmString[] { "A", "C (Instance)" }; a.alpha = 0.5f; }, "FINISHED");
         Host.Run(1);
-        Assert.Equal(new[] { 1f, 0.5f, 0.5f }, Alphas(r));
+        Assert.Equal(new[] { 0.5f, 1f, 0.5f, 0.5f }, Alphas(r));
     }
 
     [Fact]
@@ -166,7 +181,7 @@ public class GroupCTests : HostTest
         var r = Rend<MeshRenderer>(new GameObject("Owner"), Mat("A"), Mat("B"), Mat("C"));
         FsmOn(r.gameObject, new SetAlphaForMaterialNameGameObjectExclusion(), a => { a.excludeMaterialNames = new FsmString[] { "B (Instance)", "C" }; a.alpha = 0.2f; }, "FINISHED");
         Host.Run(1);
-        Assert.Equal(new[] { 0.2f, 1f, 0.2f }, Alphas(r));
+        Assert.Equal(new[] { 0.2f, 1f, 1f }, Alphas(r));
     }
 
     [Fact]
