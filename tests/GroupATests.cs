@@ -289,12 +289,16 @@ public class GroupATests : HostTest
     {
         var value = new FsmInt { Value = 5 };
         var fsm = Fsm(new IntIncreaseEvent(), a => { a.intVariable = value; a.increaseEvent = Ev("UP"); a.everyFrame = true; }, "UP");
+        var once = new FsmInt { Value = 1 };
+        var single = Fsm(new IntIncreaseEvent(), a => { a.intVariable = once; a.increaseEvent = Ev("UP"); }, "UP");
         value.Value = 4;
         Host.Run(2);
         Assert.Equal("State", fsm.ActiveStateName);
         value.Value = 6;
+        once.Value = 2;
         Host.Run(1);
         Assert.Equal("UP", fsm.ActiveStateName);
+        Assert.Equal("UP", single.ActiveStateName);
     }
 
     [Fact]

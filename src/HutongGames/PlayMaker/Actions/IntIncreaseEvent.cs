@@ -37,13 +37,6 @@ namespace HutongGames.PlayMaker.Actions
 
             // The baseline is taken on entry, so a rise is counted only from this moment on.
             previousValue = intVariable.Value;
-
-            if (!everyFrame)
-            {
-                // Without everyFrame the action finishes right after recording the baseline, so no
-                // event is ever sent.
-                Finish();
-            }
         }
 
         public override void OnUpdate()
@@ -57,6 +50,12 @@ namespace HutongGames.PlayMaker.Actions
                 // The baseline moves up only after an increase, so after a drop the value must
                 // climb past the old peak before the event fires again.
                 previousValue = intVariable.Value;
+
+                if (!everyFrame)
+                {
+                    // Without everyFrame the action finishes after sending the event once.
+                    Finish();
+                }
             }
         }
     }
