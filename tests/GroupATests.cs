@@ -348,6 +348,14 @@ public class GroupATests : HostTest
     }
 
     [Fact]
+    public void SendEventForCompareIntvalueFinishesOnAMatchWithoutAnEvent()
+    {
+        var fsm = Fsm(new SendEventForCompareIntvalue(), a => { a.intVariable.Value = 9; a.compareInts = Ints(1, 9); a.events = Events("ONE"); }, "ONE", "FINISHED");
+        Host.Run(1);
+        Assert.Equal("FINISHED", fsm.ActiveStateName);
+    }
+
+    [Fact]
     public void SelectMultiSendEventNeverPicksAZeroWeight()
     {
         for (int i = 0; i < 20; i++)

@@ -51,12 +51,13 @@ namespace HutongGames.PlayMaker.Actions
         private void CompareIntValues()
         {
             // Entries are checked in list order. A later entry with the same value as an earlier
-            // one never fires, and no match sends nothing.
+            // one never fires, and no match, or a match with no paired event, sends nothing.
             for (int i = 0; i < compareInts.Length; i++)
             {
                 if (intVariable.Value == compareInts[i].Value)
                 {
-                    Fsm.Event(events[i]);
+                    if (i < events.Length)
+                        Fsm.Event(events[i]);
                     return; // 最初に一致したイベントのみ送信
                 }
             }
