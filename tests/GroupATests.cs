@@ -416,6 +416,16 @@ public class GroupATests : HostTest
     }
 
     [Fact]
+    public void SetAlarmForTimeSendEventByDefaultRingsAfterTheTime()
+    {
+        var fsm = Fsm(new SetAlarmForTimeSendEvent(), a => { a.time.Value = 1f; a.sendEvent = Ev("RING"); }, "RING");
+        Host.Run(45);
+        Assert.Equal("State", fsm.ActiveStateName);
+        Host.Run(10);
+        Assert.Equal("RING", fsm.ActiveStateName);
+    }
+
+    [Fact]
     public void SetBoolAtIndexFalseClearsTheIndexAndLogsOutOfRange()
     {
         var flags = Bools(true, true);

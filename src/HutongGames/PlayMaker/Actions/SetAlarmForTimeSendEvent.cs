@@ -34,9 +34,8 @@ namespace HutongGames.PlayMaker.Actions
             time = 1f;
             remainingTime = null;
             sendEvent = null;
-            // With decreaseAmount at 0 the timer never drops, so only a time of zero or less
-            // triggers the event.
-            decreaseAmount = 0f;
+            // By default the timer falls at one per real second.
+            decreaseAmount = 1f;
         }
 
         public override void OnEnter()
