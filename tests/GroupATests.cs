@@ -614,7 +614,7 @@ public class GroupATests : HostTest
         Fsm(new SetFloatByPercent(), a => { a.baseFloat.Value = 80f; a.percent.Value = 150f; a.result = over; });
         Fsm(new SetFloatValueForMaxAndMin(), a => { a.floatValue = input; a.minValue.Value = 10f; a.maxValue.Value = 20f; a.result = mapped; });
         Host.Run(1);
-        Assert.Equal((20f, 80f, 20f, 1f), (half.Value, over.Value, mapped.Value, input.Value));
+        Assert.Equal((20f, 80f, 20f, 2f), (half.Value, over.Value, mapped.Value, input.Value));
     }
 
     [Fact]

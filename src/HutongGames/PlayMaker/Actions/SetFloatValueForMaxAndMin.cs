@@ -59,10 +59,10 @@ namespace HutongGames.PlayMaker.Actions
             }
 
             // Ensure the floatValue is clamped between 0 and 1
-            floatValue.Value = Mathf.Clamp(floatValue.Value, 0f, 1f);
+            float t = Mathf.Clamp(floatValue.Value, 0f, 1f);
 
             // Convert floatValue to result based on maxValue and minValue
-            result.Value = Mathf.Lerp(minValue.Value, maxValue.Value, floatValue.Value);
+            result.Value = Mathf.Lerp(minValue.Value, maxValue.Value, t);
         }
     }
 }
