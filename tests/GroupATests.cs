@@ -704,4 +704,15 @@ public class GroupATests : HostTest
         Assert.Equal("abc", text.Value);
         Assert.Equal("TYPED", fsm.ActiveStateName);
     }
+
+    [Fact]
+    public void StringtypeWritterForTimelineStopsWhenTheStateIsLeft()
+    {
+        var text = new FsmString();
+        var fsm = Fsm(new StringtypeWritterForTimeline(), a => { a.BaseString.Value = "abc"; a.ResultString = text; a.TypingSpeed.Value = 10f; }, "AWAY");
+        Host.Run(4, 0.04f);
+        fsm.Fsm.Event("AWAY");
+        Host.Run(10, 0.04f);
+        Assert.Equal("a", text.Value);
+    }
 }

@@ -27,6 +27,7 @@ namespace HutongGames.PlayMaker.Actions
         private int currentIndex;
         private float timer;
         private string baseText;
+        private Coroutine typing;
 
         public override void Reset()
         {
@@ -46,7 +47,14 @@ namespace HutongGames.PlayMaker.Actions
             timer = 0f;
 
             // The result is cleared before typing starts, so listeners see an empty string first.
-            StartCoroutine(TypewriterEffect());
+            typing = StartCoroutine(TypewriterEffect());
+        }
+
+        public override void OnExit()
+        {
+            // Leaving the state stops the typing, so no letter or event follows into another state.
+            if (typing != null)
+                StopCoroutine(typing);
         }
 
         private IEnumerator TypewriterEffect()
