@@ -22,10 +22,10 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            // This early return skips Finish, so the action stays running when inputs are missing.
             if (number == null || boolVariables == null || boolVariables.Length == 0)
             {
                 LogWarning("Missing number or bool variables.");
+                Finish();
                 return;
             }
 
