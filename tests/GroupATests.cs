@@ -289,12 +289,16 @@ public class GroupATests : HostTest
     {
         var value = new FsmInt { Value = 5 };
         var fsm = Fsm(new IntIncreaseEvent(), a => { a.intVariable = value; a.increaseEvent = Ev("UP"); a.everyFrame = true; }, "UP");
+        var once = new FsmInt { Value = 1 };
+        var single = Fsm(new IntIncreaseEvent(), a => { a.intVariable = once; a.increaseEvent = Ev("UP"); }, "UP");
         value.Value = 4;
         Host.Run(2);
         Assert.Equal("State", fsm.ActiveStateName);
         value.Value = 6;
+        once.Value = 2;
         Host.Run(1);
         Assert.Equal("UP", fsm.ActiveStateName);
+        Assert.Equal("UP", single.ActiveStateName);
     }
 
     [Fact]
@@ -341,6 +345,14 @@ public class GroupATests : HostTest
         value.Value = 4;
         Host.Run(1);
         Assert.Equal("FOUR", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void SendEventForCompareIntvalueFinishesOnAMatchWithoutAnEvent()
+    {
+        var fsm = Fsm(new SendEventForCompareIntvalue(), a => { a.intVariable.Value = 9; a.compareInts = Ints(1, 9); a.events = Events("ONE"); }, "ONE", "FINISHED");
+        Host.Run(1);
+        Assert.Equal("FINISHED", fsm.ActiveStateName);
     }
 
     [Fact]
@@ -400,6 +412,16 @@ public class GroupATests : HostTest
         Host.Run(10);
         Assert.Equal(0.6f, remaining.Value, 3);
         Host.Run(15);
+        Assert.Equal("RING", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void SetAlarmForTimeSendEventByDefaultRingsAfterTheTime()
+    {
+        var fsm = Fsm(new SetAlarmForTimeSendEvent(), a => { a.time.Value = 1f; a.sendEvent = Ev("RING"); }, "RING");
+        Host.Run(45);
+        Assert.Equal("State", fsm.ActiveStateName);
+        Host.Run(10);
         Assert.Equal("RING", fsm.ActiveStateName);
     }
 
@@ -592,7 +614,7 @@ public class GroupATests : HostTest
         Fsm(new SetFloatByPercent(), a => { a.baseFloat.Value = 80f; a.percent.Value = 150f; a.result = over; });
         Fsm(new SetFloatValueForMaxAndMin(), a => { a.floatValue = input; a.minValue.Value = 10f; a.maxValue.Value = 20f; a.result = mapped; });
         Host.Run(1);
-        Assert.Equal((20f, 80f, 20f, 1f), (half.Value, over.Value, mapped.Value, input.Value));
+        Assert.Equal((20f, 80f, 20f, 2f), (half.Value, over.Value, mapped.Value, input.Value));
     }
 
     [Fact]
@@ -681,5 +703,16 @@ public class GroupATests : HostTest
         Host.Run(6, 0.04f);
         Assert.Equal("abc", text.Value);
         Assert.Equal("TYPED", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void StringtypeWritterForTimelineStopsWhenTheStateIsLeft()
+    {
+        var text = new FsmString();
+        var fsm = Fsm(new StringtypeWritterForTimeline(), a => { a.BaseString.Value = "abc"; a.ResultString = text; a.TypingSpeed.Value = 10f; }, "AWAY");
+        Host.Run(4, 0.04f);
+        fsm.Fsm.Event("AWAY");
+        Host.Run(10, 0.04f);
+        Assert.Equal("a", text.Value);
     }
 }
