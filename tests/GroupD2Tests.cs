@@ -73,6 +73,15 @@ public class GroupD2Tests : HostTest
     }
 
     [Fact]
+    public void GetMouseWheelInput_WithoutEveryFrameReadsTheWheelOnEntry()
+    {
+        Input.SetAxis("Mouse ScrollWheel", -0.1f);
+        var fsm = Fsm(new GetMouseWheelInput(), a => { a.upEvent = Ev("Up"); a.downEvent = Ev("Down"); }, "Up", "Down");
+        Host.Run(1);
+        Assert.Equal("Down", fsm.ActiveStateName);
+    }
+
+    [Fact]
     public void SendEventForMouseEnter_FiresWhenThePointerMovesOn()
     {
         var go = Ui("Target", 500, 500);

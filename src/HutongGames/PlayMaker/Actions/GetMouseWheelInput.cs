@@ -53,13 +53,13 @@ namespace HutongGames.PlayMaker.Actions
         }
 
         /// <summary>
-        /// The wheel is only read in OnUpdate; with everyFrame off the action ends here on entry.
+        /// With everyFrame off the wheel is read once, here on entry, and OnUpdate ends the action.
         /// </summary>
         public override void OnEnter()
         {
             if (!everyFrame)
             {
-                Finish(); // Eger everyFrame false ise tek seferlik etkileim
+                OnUpdate(); // Eger everyFrame false ise tek seferlik etkileim
             }
         }
     }
