@@ -133,11 +133,13 @@ public class GroupD2Tests : HostTest
         Assert.Same(buttons[1], entered.Value);
     }
 
-    [Fact]
-    public void SendEventForMouseExit_FiresOnlyOnLeavingAfterBeingOver()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void SendEventForMouseExit_FiresOnlyOnLeavingAfterBeingOver(bool everyFrame)
     {
         var go = Ui("Button", 500, 500, true);
-        var fsm = FsmOn(go, new SendEventForMouseExit(), a => { a.sendEvent = Ev("Exited"); a.everyFrame = true; }, "Exited");
+        var fsm = FsmOn(go, new SendEventForMouseExit(), a => { a.sendEvent = Ev("Exited"); a.everyFrame = everyFrame; }, "Exited");
         Mouse(100, 100);
         Host.Run(2);
         Mouse(500, 500);

@@ -40,21 +40,13 @@ namespace HutongGames.PlayMaker.Actions
 			// seen over the target.
 			isMouseOver = false;
 
-			// Without every frame the single check right after the reset can only record entry,
-			// never send the exit event.
-			if (!everyFrame)
-			{
-				CheckMouseExit();
-				Finish();
-			}
+			// The check on entry can only record entry; the exit is watched for on each update.
+			CheckMouseExit();
 		}
 
 		public override void OnUpdate()
 		{
-			if (everyFrame)
-			{
-				CheckMouseExit();
-			}
+			CheckMouseExit();
 		}
 
 		private void CheckMouseExit()
@@ -70,6 +62,12 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				isMouseOver = false;
 				Fsm.Event(sendEvent);
+
+				// Without every frame the action is done once it has sent one exit.
+				if (!everyFrame)
+				{
+					Finish();
+				}
 			}
 			else if (IsMouseOverUI(go) && !isMouseOver)
 			{
