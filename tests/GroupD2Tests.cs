@@ -221,8 +221,10 @@ public class GroupD2Tests : HostTest
         Assert.Equal("Over", fsm.ActiveStateName);
     }
 
-    [Fact]
-    public void SendEventForUiButtonMultiForLeft_FiresOnLeavingNotOnEntering()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void SendEventForUiButtonMultiForLeft_FiresOnLeavingNotOnEntering(bool everyFrame)
     {
         var b0 = Ui("B0", 100, 100, true);
         var b1 = Ui("B1", 300, 100, true);
@@ -230,7 +232,7 @@ public class GroupD2Tests : HostTest
         {
             a.uiButtons = new FsmGameObject[] { b0, b1 };
             a.sendEvent = Ev("Left");
-            a.everyFrame = true;
+            a.everyFrame = everyFrame;
         }, "Left");
         Mouse(100, 500);
         Host.Run(1);

@@ -41,13 +41,8 @@ namespace HutongGames.PlayMaker.Actions
         {
             isMouseOver = new bool[uiButtons.Length];
             // The first check only records which buttons are under the pointer. A leave can only
-            // be seen on a later frame, so with everyFrame off no event is ever sent.
+            // be seen on a later frame, so the action keeps watching in OnUpdate.
             DoCheckMouseLeave();
-
-            if (!everyFrame)
-            {
-                Finish();
-            }
         }
 
         public override void OnUpdate()
@@ -77,6 +72,12 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     // Mouse has left this button
                     Fsm.Event(sendEvent);
+
+                    // Without everyFrame the action is done once it has sent one leave.
+                    if (!everyFrame)
+                    {
+                        Finish();
+                    }
                 }
 
                 isMouseOver[i] = isCurrentlyOver;
