@@ -245,21 +245,23 @@ public class GroupD2Tests : HostTest
     }
 
     [Fact]
-    public void SendEventOnMouseExitUIButton_TriggerSendsOnLeavingAndIsClearedOnExit()
+    public void SendEventOnMouseExitUIButton_TriggerSendsOnLeavingAndOnlyItsEntryGoesOnExit()
     {
         var go = Ui("Button", 500, 500, true);
+        var other = new EventTrigger.Entry();
+        go.AddComponent<EventTrigger>().triggers.Add(other);
         var fsm = FsmOn(go, new SendEventOnMouseExitUIButton(), a => a.sendEvent = Ev("Exit"), "Exit");
         Mouse(100, 100);
         Host.Run(2);
         Mouse(500, 500);
         Host.Run(2);
         var trigger = go.GetComponent<EventTrigger>();
-        Assert.Single(trigger.triggers);
+        Assert.Equal(2, trigger.triggers.Count);
         Assert.Equal("State", fsm.ActiveStateName);
         Mouse(100, 100);
         Host.Run(1);
         Assert.Equal("Exit", fsm.ActiveStateName);
-        Assert.Empty(trigger.triggers);
+        Assert.Same(other, Assert.Single(trigger.triggers));
     }
 
     [Fact]

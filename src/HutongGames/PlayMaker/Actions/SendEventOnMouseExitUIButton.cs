@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace HutongGames.PlayMaker.Actions
 {
     /// <summary>
-    /// Adds a PointerExit entry to the target's EventTrigger on enter, and clears that trigger on
+    /// Adds a PointerExit entry to the target's EventTrigger on enter, and removes that entry on
     /// exit.
     /// </summary>
     [ActionCategory(ActionCategory.UI)]
@@ -21,6 +21,7 @@ namespace HutongGames.PlayMaker.Actions
         public FsmEvent sendEvent;
 
         private GameObject currentUIButton;
+        private EventTrigger.Entry entry;
 
         public override void Reset()
         {
@@ -44,11 +45,10 @@ namespace HutongGames.PlayMaker.Actions
                 }
 
                 // Set up PointerExit event
-                EventTrigger.Entry entry = new EventTrigger.Entry();
+                entry = new EventTrigger.Entry();
                 entry.eventID = EventTriggerType.PointerExit;
                 entry.callback.AddListener((data) => { OnPointerExitDelegate((PointerEventData)data); });
-                // A new entry is added each time the state is entered. OnExit removes it again by
-                // clearing the list.
+                // A new entry is added each time the state is entered. OnExit removes it again.
                 trigger.triggers.Add(entry);
             }
             else
@@ -70,9 +70,8 @@ namespace HutongGames.PlayMaker.Actions
                 EventTrigger trigger = currentUIButton.GetComponent<EventTrigger>();
                 if (trigger != null)
                 {
-                    // Clear removes every entry on the trigger, including any that were not added
-                    // by this action.
-                    trigger.triggers.Clear();
+                    // Only this action's entry goes; entries added by others stay.
+                    trigger.triggers.Remove(entry);
                 }
             }
         }
