@@ -46,6 +46,34 @@ public class GroupD2Tests : HostTest
         Assert.Equal("Clicked", fsm.ActiveStateName);
     }
 
+    // On a Screen Space Camera canvas a UI rect is where its camera shows it (here 1 by 1 at 10 in
+    // front: the screen's centre), not at its position taken as pixels.
+    [Theory]
+    [InlineData(nameof(ClickUiButtonForEvent))]
+    [InlineData(nameof(SendEventOnMouseUiButton))]
+    [InlineData(nameof(UiPanelClickEvent))]
+    public void UiRectTests_OnACameraCanvasLookThroughItsCamera(string action)
+    {
+        var go = Ui("Button", 0, 0, true);
+        var canvas = new GameObject("Canvas").AddComponent<Canvas>();
+        canvas.renderMode = RenderMode.ScreenSpaceCamera;
+        canvas.worldCamera = new GameObject("Camera").AddComponent<Camera>();
+        go.transform.SetParent(canvas.transform);
+        go.transform.position = new Vector3(0, 0, 10);
+        go.transform.localScale = new Vector3(0.01f, 0.01f, 1f);
+        var fsm = action == nameof(ClickUiButtonForEvent) ? FsmOn(go, new ClickUiButtonForEvent(), a => a.eventToSend = Ev("Hit"), "Hit")
+            : action == nameof(SendEventOnMouseUiButton) ? FsmOn(go, new SendEventOnMouseUiButton(), a => a.sendEvent = Ev("Hit"), "Hit")
+            : Fsm(new UiPanelClickEvent(), a => { a.uiPanel = go; a.sendEvent = Ev("Hit"); a.everyFrame = true; }, "Hit");
+        foreach (var (x, y, state) in new[] { (0f, 0f, "State"), (960f, 540f, "Hit") })
+        {
+            Input.ReleaseMouseButton(0);
+            Mouse(x, y);
+            Input.PressMouseButton(0);
+            Host.Run(1);
+            Assert.Equal(state, fsm.ActiveStateName);
+        }
+    }
+
     [Fact]
     public void GetMousePointerPosition_FollowsTheMouseEveryFrame()
     {

@@ -22,6 +22,9 @@ namespace UnityEngine
         }
 
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) =>
-            rect != null && ScreenPointToLocalPointInRectangle(rect, screenPoint, null, out var local) && rect.rect.Contains(local);
+            RectangleContainsScreenPoint(rect, screenPoint, null);
+
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) =>
+            rect != null && ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var local) && rect.rect.Contains(local);
     }
 }

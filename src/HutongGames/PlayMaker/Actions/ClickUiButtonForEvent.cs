@@ -61,8 +61,10 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     Vector2 mousePosition = Input.mousePosition;
                     RectTransform rectTransform = button.transform as RectTransform;
-                    // The null camera parameter suits Screen Space Overlay canvases only.
-                    if (rectTransform != null && RectTransformUtility.RectangleContainsScreenPoint(rectTransform, mousePosition))
+                    // The canvas's camera, or none on a Screen Space Overlay canvas.
+                    Canvas canvas = button.GetComponentInParent<Canvas>();
+                    Camera eventCamera = canvas != null && canvas.renderMode != RenderMode.ScreenSpaceOverlay ? canvas.worldCamera : null;
+                    if (rectTransform != null && RectTransformUtility.RectangleContainsScreenPoint(rectTransform, mousePosition, eventCamera))
                     {
                         Fsm.Event(eventToSend);
                     }

@@ -50,8 +50,11 @@ namespace HutongGames.PlayMaker.Actions
 
             Vector2 mousePosition = Input.mousePosition;
 
-            // Check if the mouse is within the button's rect transform
-            if (RectTransformUtility.RectangleContainsScreenPoint(button.GetComponent<RectTransform>(), mousePosition))
+            // Check if the mouse is within the button's rect transform, seen through the canvas's
+            // camera, or none on a Screen Space Overlay canvas
+            Canvas canvas = button.GetComponentInParent<Canvas>();
+            Camera eventCamera = canvas != null && canvas.renderMode != RenderMode.ScreenSpaceOverlay ? canvas.worldCamera : null;
+            if (RectTransformUtility.RectangleContainsScreenPoint(button.GetComponent<RectTransform>(), mousePosition, eventCamera))
             {
                 if (!isMouseOver)
                 {

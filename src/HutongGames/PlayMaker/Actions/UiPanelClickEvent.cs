@@ -61,9 +61,10 @@ namespace HutongGames.PlayMaker.Actions
 
             // Check if the mouse is over the UI Panel
             Vector2 localMousePosition;
-            // The null camera is only correct for a Screen Space Overlay canvas. Other canvas
-            // modes give wrong local positions.
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(uiPanelRectTransform, Input.mousePosition, null, out localMousePosition);
+            // The canvas's camera, or none on a Screen Space Overlay canvas.
+            Canvas canvas = uiPanelRectTransform.GetComponentInParent<Canvas>();
+            Camera eventCamera = canvas != null && canvas.renderMode != RenderMode.ScreenSpaceOverlay ? canvas.worldCamera : null;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(uiPanelRectTransform, Input.mousePosition, eventCamera, out localMousePosition);
 
             // Check if the mouse is within the bounds of the UI Panel
             if (uiPanelRectTransform.rect.Contains(localMousePosition))
