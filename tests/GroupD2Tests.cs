@@ -46,6 +46,34 @@ public class GroupD2Tests : HostTest
         Assert.Equal("Clicked", fsm.ActiveStateName);
     }
 
+    // On a Screen Space Camera canvas a UI rect is where its camera shows it (here 1 by 1 at 10 in
+    // front: the screen's centre), not at its position taken as pixels.
+    [Theory]
+    [InlineData(nameof(ClickUiButtonForEvent))]
+    [InlineData(nameof(SendEventOnMouseUiButton))]
+    [InlineData(nameof(UiPanelClickEvent))]
+    public void UiRectTests_OnACameraCanvasLookThroughItsCamera(string action)
+    {
+        var go = Ui("Button", 0, 0, true);
+        var canvas = new GameObject("Canvas").AddComponent<Canvas>();
+        canvas.renderMode = RenderMode.ScreenSpaceCamera;
+        canvas.worldCamera = new GameObject("Camera").AddComponent<Camera>();
+        go.transform.SetParent(canvas.transform);
+        go.transform.position = new Vector3(0, 0, 10);
+        go.transform.localScale = new Vector3(0.01f, 0.01f, 1f);
+        var fsm = action == nameof(ClickUiButtonForEvent) ? FsmOn(go, new ClickUiButtonForEvent(), a => a.eventToSend = Ev("Hit"), "Hit")
+            : action == nameof(SendEventOnMouseUiButton) ? FsmOn(go, new SendEventOnMouseUiButton(), a => a.sendEvent = Ev("Hit"), "Hit")
+            : Fsm(new UiPanelClickEvent(), a => { a.uiPanel = go; a.sendEvent = Ev("Hit"); a.everyFrame = true; }, "Hit");
+        foreach (var (x, y, state) in new[] { (0f, 0f, "State"), (960f, 540f, "Hit") })
+        {
+            Input.ReleaseMouseButton(0);
+            Mouse(x, y);
+            Input.PressMouseButton(0);
+            Host.Run(1);
+            Assert.Equal(state, fsm.ActiveStateName);
+        }
+    }
+
     [Fact]
     public void GetMousePointerPosition_FollowsTheMouseEveryFrame()
     {
@@ -70,6 +98,15 @@ public class GroupD2Tests : HostTest
         Input.SetAxis("Mouse ScrollWheel", scroll);
         Host.Run(1);
         Assert.Equal(expected, fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void GetMouseWheelInput_WithoutEveryFrameReadsTheWheelOnEntry()
+    {
+        Input.SetAxis("Mouse ScrollWheel", -0.1f);
+        var fsm = Fsm(new GetMouseWheelInput(), a => { a.upEvent = Ev("Up"); a.downEvent = Ev("Down"); }, "Up", "Down");
+        Host.Run(1);
+        Assert.Equal("Down", fsm.ActiveStateName);
     }
 
     [Fact]
@@ -124,11 +161,13 @@ public class GroupD2Tests : HostTest
         Assert.Same(buttons[1], entered.Value);
     }
 
-    [Fact]
-    public void SendEventForMouseExit_FiresOnlyOnLeavingAfterBeingOver()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void SendEventForMouseExit_FiresOnlyOnLeavingAfterBeingOver(bool everyFrame)
     {
         var go = Ui("Button", 500, 500, true);
-        var fsm = FsmOn(go, new SendEventForMouseExit(), a => { a.sendEvent = Ev("Exited"); a.everyFrame = true; }, "Exited");
+        var fsm = FsmOn(go, new SendEventForMouseExit(), a => { a.sendEvent = Ev("Exited"); a.everyFrame = everyFrame; }, "Exited");
         Mouse(100, 100);
         Host.Run(2);
         Mouse(500, 500);
@@ -210,8 +249,10 @@ public class GroupD2Tests : HostTest
         Assert.Equal("Over", fsm.ActiveStateName);
     }
 
-    [Fact]
-    public void SendEventForUiButtonMultiForLeft_FiresOnLeavingNotOnEntering()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void SendEventForUiButtonMultiForLeft_FiresOnLeavingNotOnEntering(bool everyFrame)
     {
         var b0 = Ui("B0", 100, 100, true);
         var b1 = Ui("B1", 300, 100, true);
@@ -219,7 +260,7 @@ public class GroupD2Tests : HostTest
         {
             a.uiButtons = new FsmGameObject[] { b0, b1 };
             a.sendEvent = Ev("Left");
-            a.everyFrame = true;
+            a.everyFrame = everyFrame;
         }, "Left");
         Mouse(100, 500);
         Host.Run(1);
@@ -232,21 +273,23 @@ public class GroupD2Tests : HostTest
     }
 
     [Fact]
-    public void SendEventOnMouseExitUIButton_TriggerSendsOnLeavingAndIsClearedOnExit()
+    public void SendEventOnMouseExitUIButton_TriggerSendsOnLeavingAndOnlyItsEntryGoesOnExit()
     {
         var go = Ui("Button", 500, 500, true);
+        var other = new EventTrigger.Entry();
+        go.AddComponent<EventTrigger>().triggers.Add(other);
         var fsm = FsmOn(go, new SendEventOnMouseExitUIButton(), a => a.sendEvent = Ev("Exit"), "Exit");
         Mouse(100, 100);
         Host.Run(2);
         Mouse(500, 500);
         Host.Run(2);
         var trigger = go.GetComponent<EventTrigger>();
-        Assert.Single(trigger.triggers);
+        Assert.Equal(2, trigger.triggers.Count);
         Assert.Equal("State", fsm.ActiveStateName);
         Mouse(100, 100);
         Host.Run(1);
         Assert.Equal("Exit", fsm.ActiveStateName);
-        Assert.Empty(trigger.triggers);
+        Assert.Same(other, Assert.Single(trigger.triggers));
     }
 
     [Fact]
