@@ -44,6 +44,40 @@ public class GroupETests : HostTest
     }
 
     [Fact]
+    public void AudioPlayAdvanceFadesOutWithoutEveryFrameThenFinishes()
+    {
+        var fsm = Fsm(new AudioPlayAdvance(), a =>
+        {
+            a.audioClip.Value = Clip("a", 1000);
+            a.volume = 0.8f; a.fadeOut = true; a.fadeOutTime = 0.09f;
+        }, "FINISHED");
+        Host.Run(2);
+        var src = fsm.GetComponent<AudioSource>();
+        Assert.Equal("State", fsm.ActiveStateName);
+        Assert.Equal(0.8f * (1f - 0.04f / 0.09f), src.volume, 3);
+        Host.Run(4);
+        Assert.False(src.isPlaying);
+        Assert.Equal("FINISHED", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void AudioPlayAdvanceEveryFrameStaysStoppedAfterTheFade()
+    {
+        var fsm = Fsm(new AudioPlayAdvance(), a =>
+        {
+            a.audioClip.Value = Clip("a", 1000);
+            a.everyFrame = true; a.fadeOut = true; a.fadeOutTime = 0.09f;
+        });
+        Host.Run(5);
+        var src = fsm.GetComponent<AudioSource>();
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.False(src.isPlaying);
+            Host.Run(1);
+        }
+    }
+
+    [Fact]
     public void AudioPlayForFadeInAndOutFadesInThenOutAfterTheClipEnds()
     {
         var target = new GameObject("Speaker");

@@ -61,7 +61,8 @@ namespace HutongGames.PlayMaker.Actions
 
             DoPlayAudio();
 
-            if (!everyFrame)
+            // A fade-out runs in OnUpdate, so the action finishes at once only without one.
+            if (!everyFrame && !fadeOut.Value)
             {
                 Finish();
             }
@@ -69,13 +70,16 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnUpdate()
         {
-            if (everyFrame)
+            // Once the fade has stopped the source, the settings are no longer applied, so it stays
+            // stopped.
+            if (everyFrame && !isFadingOut)
             {
                 DoPlayAudio();
             }
 
             // The fade runs only while the source is still playing. It runs at most once per entry
-            // because isFadingOut latches after the stop.
+            // because isFadingOut latches after the stop. Without every-frame, the action finishes
+            // once the source has stopped.
             if (fadeOut.Value && audioSource != null && audioSource.isPlaying)
             {
                 if (!isFadingOut)
@@ -100,6 +104,10 @@ namespace HutongGames.PlayMaker.Actions
                         audioSource.volume = newVolume;
                     }
                 }
+            }
+            else if (!everyFrame)
+            {
+                Finish();
             }
         }
 
