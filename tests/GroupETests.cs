@@ -104,6 +104,31 @@ public class GroupETests : HostTest
     }
 
     [Fact]
+    public void AudioPlayForFadeInAndOutStopsOnLeavingAndStartsAfreshOnReentry()
+    {
+        var target = new GameObject("Speaker");
+        var src = Source(target, null);
+        var fsm = Fsm(new AudioPlayForFadeInAndOut(), a =>
+        {
+            a.gameObject = Target(target); a.audioClip = Clip("a", 90);
+            a.volume = 0.5f; a.fadeInTime = 0.04f; a.fadeOutTime = 1f;
+        }, "LEAVE");
+        fsm.Fsm.GetState("LEAVE").AddTransition("BACK", "State");
+        Host.Run(3);
+        fsm.SendEvent("LEAVE");
+        Host.Run(1);
+        Assert.False(src.isPlaying);
+        // Left again during the fade-out after the clip's end: the next entry fades in and holds.
+        fsm.SendEvent("BACK");
+        Host.Run(7);
+        fsm.SendEvent("LEAVE");
+        fsm.SendEvent("BACK");
+        Host.Run(4);
+        Assert.True(src.isPlaying);
+        Assert.Equal(0.5f, src.volume, 3);
+    }
+
+    [Fact]
     public void AudioPlayForSelectRandomWaitsForTheWeightedClip()
     {
         AudioClip a = Clip("a", 100), b = Clip("b", 100);

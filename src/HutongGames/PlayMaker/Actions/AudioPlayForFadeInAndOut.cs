@@ -5,8 +5,8 @@ namespace HutongGames.PlayMaker.Actions
 {
     /// <summary>
     /// Plays a clip that starts silent and fades in to the set volume. When the clip ends on its
-    /// own, or the state exits while it plays, a fade-out runs. After the fade-out the source
-    /// stops, onFinishedEvent is sent and the action finishes.
+    /// own, a fade-out runs. After the fade-out the source stops, onFinishedEvent is sent and the
+    /// action finishes. Leaving the state while the clip plays stops it.
     /// </summary>
     [ActionCategory(ActionCategory.Audio)]
     [Tooltip("Plays an AudioClip with specified volume and fade-in/out times.")]
@@ -84,6 +84,7 @@ namespace HutongGames.PlayMaker.Actions
             audioSource.Play();
 
             isFadingIn = true;
+            isFadingOut = false;
             fadeTimer = 0f;
 
             Fsm.Event(onPlayEvent);
@@ -132,12 +133,10 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnExit()
         {
-            // Leaving the state only flags a fade-out here. The stop itself would happen in later
-            // OnUpdate calls.
+            // OnUpdate no longer runs once the state is left, so a clip still playing stops here.
             if (audioSource != null && audioSource.isPlaying)
             {
-                isFadingOut = true;
-                fadeTimer = 0f;
+                audioSource.Stop();
             }
         }
     }
