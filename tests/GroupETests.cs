@@ -188,6 +188,23 @@ public class GroupETests : HostTest
     }
 
     [Fact]
+    public void AudioPlayLoopForSelectEveryFrameKeepsThePlayingClip()
+    {
+        Random.InitState(7);
+        AudioClip a = Clip("a", 1000), b = Clip("b", 1000);
+        var fsm = Fsm(new AudioPlayLoopForSelect(), x => { x.audioClips.Values = new object[] { a, b }; x.everyFrame = true; });
+        Host.Run(1);
+        var src = fsm.GetComponent<AudioSource>();
+        var first = src.clip;
+        for (int i = 0; i < 5; i++)
+        {
+            Host.Run(1);
+            Assert.Same(first, src.clip);
+        }
+        Assert.True(src.isPlaying);
+    }
+
+    [Fact]
     public void FadeInForAudioStartsTheSourceAndReachesTheTarget()
     {
         var owner = new GameObject("Owner");

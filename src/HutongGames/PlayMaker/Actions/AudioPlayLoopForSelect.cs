@@ -49,7 +49,8 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnUpdate()
         {
-            if (everyFrame.Value)
+            // A clip still sounding is kept; a new one is picked only once it has ended.
+            if (everyFrame.Value && (audioSource == null || !audioSource.isPlaying))
             {
                 PlayRandomAudio();
             }
@@ -78,8 +79,7 @@ namespace HutongGames.PlayMaker.Actions
                 audioSource.volume = volume.Value;
                 audioSource.loop = loop.Value;
 
-                // With everyFrame set, a new random clip is assigned each frame. Play is called
-                // only when nothing is sounding.
+                // Play is called only when nothing is sounding.
                 if (!audioSource.isPlaying)
                 {
                     audioSource.Play();
