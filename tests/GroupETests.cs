@@ -242,9 +242,10 @@ public class GroupETests : HostTest
         var fsm = Fsm(new PlayBgmAudioPlayer(), a =>
         {
             a.uiButton = Target(button.gameObject); a.uiText = Target(text.gameObject);
-            a.numBgms = 3; a.initialBgmIndex = 1;
+            a.numBgms = 3; a.initialBgmIndex = 1; a.fadeOutTime = 0.1f;
             a.bgms = new FsmObject[] { Clip("A", 1000), Clip("B", 1000), Clip("C", 1000) };
-        }, "FINISHED");
+        }, "LEAVE");
+        fsm.Fsm.GetState("LEAVE").AddTransition("BACK", "State");
         Host.Run(1);
         var src = fsm.GetComponent<AudioSource>();
         Assert.Equal("B", text.text);
@@ -255,6 +256,14 @@ public class GroupETests : HostTest
         Assert.Equal("A", src.clip.name);
         Assert.Equal("A", text.text);
         Assert.True(src.isPlaying);
+        // The name fades out over fadeOutTime after the click, then is cleared.
+        Host.Run(6);
+        Assert.Equal("", text.text);
+        // Entering the state again hooks the button once: one click skips one track.
+        fsm.SendEvent("LEAVE");
+        fsm.SendEvent("BACK");
+        button.onClick.Invoke();
+        Assert.Equal("C", src.clip.name);
     }
 
     [Fact]

@@ -65,9 +65,9 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            // Rejects a count of zero or less and a start index outside 0..numBgms-1. The bgms
-            // array length is not checked against numBgms.
-            if (numBgms.Value <= 0 || initialBgmIndex.Value < 0 || initialBgmIndex.Value >= numBgms.Value)
+            // Rejects a count of zero or less and a start index outside 0..numBgms-1 or past the
+            // bgms array.
+            if (numBgms.Value <= 0 || initialBgmIndex.Value < 0 || initialBgmIndex.Value >= numBgms.Value || initialBgmIndex.Value >= bgms.Length)
             {
                 Finish();
                 return;
@@ -77,8 +77,9 @@ namespace HutongGames.PlayMaker.Actions
             button = buttonObject.GetComponent<Button>();
             if (button != null)
             {
-                // A listener is added on each entry and never removed, so entering the state again
-                // adds another listener and one click then skips more than one track.
+                // The listener stays after the state is left; one added on an earlier entry is
+                // taken off first, so one click skips one track.
+                button.onClick.RemoveListener(ChangeBgm);
                 button.onClick.AddListener(ChangeBgm);
             }
 
@@ -94,11 +95,15 @@ namespace HutongGames.PlayMaker.Actions
             }
 
             currentBgmIndex = initialBgmIndex.Value;
+            isFadingOut = false;
             PlayBgm(initialBgmIndex.Value);
 
-            // Finishing here stops OnUpdate from running for this action, so isFadingOut is set
-            // but no fade is drawn by this code.
-            Finish();
+            // The name fades out in OnUpdate after each click, so the action finishes here only
+            // without a button.
+            if (button == null)
+            {
+                Finish();
+            }
         }
 
         public override void OnUpdate()
@@ -122,7 +127,7 @@ namespace HutongGames.PlayMaker.Actions
         {
             // Moves on from the track now playing, wrapping to the first after the last.
             currentBgmIndex++;
-            if (currentBgmIndex >= numBgms.Value)
+            if (currentBgmIndex >= numBgms.Value || currentBgmIndex >= bgms.Length)
             {
                 currentBgmIndex = 0;
             }
