@@ -73,7 +73,8 @@ namespace HutongGames.PlayMaker.Actions
                 audioSource.Play();
                 isPlaying = true;
 
-                if (waitForEndOfClip.Value)
+                // An empty slot plays nothing, so there is no clip to wait for.
+                if (waitForEndOfClip.Value && audioClips[randomIndex] != null)
                 {
                     // WaitForSeconds uses scaled time, so the wait stretches or shrinks with
                     // Time.timeScale.

@@ -47,8 +47,8 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnEnter()
         {
-            // Only the starting index is range-checked. Later changes to initialBgmIndex are not,
-            // and bgms is indexed directly.
+            // The starting index is checked against numBgms. A later change to initialBgmIndex
+            // that falls outside bgms is ignored.
             if (numBgms.Value <= 0 || initialBgmIndex.Value < 0 || initialBgmIndex.Value >= numBgms.Value)
             {
                 Finish();
@@ -68,7 +68,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnUpdate()
         {
-            if (initialBgmIndex.Value != previousBgmIndex)
+            if (initialBgmIndex.Value != previousBgmIndex && initialBgmIndex.Value >= 0 && initialBgmIndex.Value < bgms.Length)
             {
                 audioSource.Stop();
                 PlayBgm(initialBgmIndex.Value);
