@@ -44,6 +44,40 @@ public class GroupETests : HostTest
     }
 
     [Fact]
+    public void AudioPlayAdvanceFadesOutWithoutEveryFrameThenFinishes()
+    {
+        var fsm = Fsm(new AudioPlayAdvance(), a =>
+        {
+            a.audioClip.Value = Clip("a", 1000);
+            a.volume = 0.8f; a.fadeOut = true; a.fadeOutTime = 0.09f;
+        }, "FINISHED");
+        Host.Run(2);
+        var src = fsm.GetComponent<AudioSource>();
+        Assert.Equal("State", fsm.ActiveStateName);
+        Assert.Equal(0.8f * (1f - 0.04f / 0.09f), src.volume, 3);
+        Host.Run(4);
+        Assert.False(src.isPlaying);
+        Assert.Equal("FINISHED", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void AudioPlayAdvanceEveryFrameStaysStoppedAfterTheFade()
+    {
+        var fsm = Fsm(new AudioPlayAdvance(), a =>
+        {
+            a.audioClip.Value = Clip("a", 1000);
+            a.everyFrame = true; a.fadeOut = true; a.fadeOutTime = 0.09f;
+        });
+        Host.Run(5);
+        var src = fsm.GetComponent<AudioSource>();
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.False(src.isPlaying);
+            Host.Run(1);
+        }
+    }
+
+    [Fact]
     public void AudioPlayForFadeInAndOutFadesInThenOutAfterTheClipEnds()
     {
         var target = new GameObject("Speaker");
@@ -67,6 +101,31 @@ public class GroupETests : HostTest
         Host.Run(1);
         Assert.Equal(0f, src.volume, 3);
         Assert.Equal("DONE", fsm.ActiveStateName);
+    }
+
+    [Fact]
+    public void AudioPlayForFadeInAndOutStopsOnLeavingAndStartsAfreshOnReentry()
+    {
+        var target = new GameObject("Speaker");
+        var src = Source(target, null);
+        var fsm = Fsm(new AudioPlayForFadeInAndOut(), a =>
+        {
+            a.gameObject = Target(target); a.audioClip = Clip("a", 90);
+            a.volume = 0.5f; a.fadeInTime = 0.04f; a.fadeOutTime = 1f;
+        }, "LEAVE");
+        fsm.Fsm.GetState("LEAVE").AddTransition("BACK", "State");
+        Host.Run(3);
+        fsm.SendEvent("LEAVE");
+        Host.Run(1);
+        Assert.False(src.isPlaying);
+        // Left again during the fade-out after the clip's end: the next entry fades in and holds.
+        fsm.SendEvent("BACK");
+        Host.Run(7);
+        fsm.SendEvent("LEAVE");
+        fsm.SendEvent("BACK");
+        Host.Run(4);
+        Assert.True(src.isPlaying);
+        Assert.Equal(0.5f, src.volume, 3);
     }
 
     [Fact]
@@ -129,6 +188,23 @@ public class GroupETests : HostTest
     }
 
     [Fact]
+    public void AudioPlayLoopForSelectEveryFrameKeepsThePlayingClip()
+    {
+        Random.InitState(7);
+        AudioClip a = Clip("a", 1000), b = Clip("b", 1000);
+        var fsm = Fsm(new AudioPlayLoopForSelect(), x => { x.audioClips.Values = new object[] { a, b }; x.everyFrame = true; });
+        Host.Run(1);
+        var src = fsm.GetComponent<AudioSource>();
+        var first = src.clip;
+        for (int i = 0; i < 5; i++)
+        {
+            Host.Run(1);
+            Assert.Same(first, src.clip);
+        }
+        Assert.True(src.isPlaying);
+    }
+
+    [Fact]
     public void FadeInForAudioStartsTheSourceAndReachesTheTarget()
     {
         var owner = new GameObject("Owner");
@@ -166,9 +242,10 @@ public class GroupETests : HostTest
         var fsm = Fsm(new PlayBgmAudioPlayer(), a =>
         {
             a.uiButton = Target(button.gameObject); a.uiText = Target(text.gameObject);
-            a.numBgms = 3; a.initialBgmIndex = 1;
+            a.numBgms = 3; a.initialBgmIndex = 1; a.fadeOutTime = 0.1f;
             a.bgms = new FsmObject[] { Clip("A", 1000), Clip("B", 1000), Clip("C", 1000) };
-        }, "FINISHED");
+        }, "LEAVE");
+        fsm.Fsm.GetState("LEAVE").AddTransition("BACK", "State");
         Host.Run(1);
         var src = fsm.GetComponent<AudioSource>();
         Assert.Equal("B", text.text);
@@ -179,6 +256,14 @@ public class GroupETests : HostTest
         Assert.Equal("A", src.clip.name);
         Assert.Equal("A", text.text);
         Assert.True(src.isPlaying);
+        // The name fades out over fadeOutTime after the click, then is cleared.
+        Host.Run(6);
+        Assert.Equal("", text.text);
+        // Entering the state again hooks the button once: one click skips one track.
+        fsm.SendEvent("LEAVE");
+        fsm.SendEvent("BACK");
+        button.onClick.Invoke();
+        Assert.Equal("C", src.clip.name);
     }
 
     [Fact]
