@@ -112,8 +112,10 @@ public class GroupGTests : HostTest
         Box("Hidden", 0f, tag: "Wall").SetActive(false);
         new GameObject("Bare") { tag = "Wall" };
         var fsm = Fsm(new CheckColliderObjectInGameObject(), a => { a.colliderGameObject = Target(me); a.tag.Value = "Wall"; a.foundEvent = Ev("Found"); a.notFoundEvent = Ev("NotFound"); }, "Found", "NotFound");
+        var colliderless = Fsm(new CheckColliderObjectInGameObject(), a => { a.colliderGameObject = Target(new GameObject("NoCollider")); a.tag.Value = "Wall"; a.foundEvent = Ev("Found"); a.notFoundEvent = Ev("NotFound"); }, "Found", "NotFound");
         Host.Run(1);
         Assert.Equal("NotFound", fsm.ActiveStateName);
+        Assert.Equal("NotFound", colliderless.ActiveStateName);
     }
 
     [Fact]
@@ -124,9 +126,11 @@ public class GroupGTests : HostTest
         var straddling = Box("Edge", 2.2f);
         var a = Fsm(new CheckColliderWithinTaggedCollider(), x => { x.gameObject = Target(inside); x.tag.Value = "Room"; x.withinColliderEvent = Ev("Within"); }, "Within", "FINISHED");
         var b = Fsm(new CheckColliderWithinTaggedCollider(), x => { x.gameObject = Target(straddling); x.tag.Value = "Room"; x.withinColliderEvent = Ev("Within"); }, "Within", "FINISHED");
+        var c = Fsm(new CheckColliderWithinTaggedCollider(), x => { x.gameObject = Target(new GameObject("NoCollider")); x.tag.Value = "Room"; x.withinColliderEvent = Ev("Within"); }, "Within", "FINISHED");
         Host.Run(1);
         Assert.Equal("Within", a.ActiveStateName);
         Assert.Equal("FINISHED", b.ActiveStateName);
+        Assert.Equal("FINISHED", c.ActiveStateName);
     }
 
     [Fact]
@@ -135,8 +139,11 @@ public class GroupGTests : HostTest
         var me = Box("Me", 0f);
         new GameObject("Bare") { tag = "Room" };
         var fsm = Fsm(new CheckColliderWithinTaggedColliderTest(), x => { x.gameObject = Target(me); x.tag.Value = "Room"; x.withinColliderEvent = Ev("Within"); x.noTaggedObjectsEvent = Ev("None"); }, "Within", "None");
+        Box("Hall", 0f, 4f, "Hall");
+        var colliderless = Fsm(new CheckColliderWithinTaggedColliderTest(), x => { x.gameObject = Target(new GameObject("NoCollider")); x.tag.Value = "Hall"; x.withinColliderEvent = Ev("Within"); x.noTaggedObjectsEvent = Ev("None"); }, "Within", "None", "FINISHED");
         Host.Run(1);
         Assert.Equal("None", fsm.ActiveStateName);
+        Assert.Equal("FINISHED", colliderless.ActiveStateName);
     }
 
     [Fact]

@@ -72,12 +72,14 @@ namespace HutongGames.PlayMaker.Actions
                                                    .Where(col => col != null)
                                                    .ToArray();
 
+            // A target without a Collider overlaps nothing.
+            Collider goCollider = go.GetComponent<Collider>();
             bool foundCollider = false;
             foreach (Collider col in taggedColliders)
             {
                 // Bounds are axis-aligned boxes, so rotated or non-box colliders can report
                 // overlaps their shapes do not actually have.
-                if (col.bounds.Intersects(go.GetComponent<Collider>().bounds))
+                if (goCollider != null && col.bounds.Intersects(goCollider.bounds))
                 {
                     foundCollider = true;
                     break;

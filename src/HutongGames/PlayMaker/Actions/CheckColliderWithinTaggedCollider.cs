@@ -65,12 +65,14 @@ namespace HutongGames.PlayMaker.Actions
                                                    .Where(col => col != null)
                                                    .ToArray();
 
+            // A target without a Collider is within none.
+            Collider goCollider = go.GetComponent<Collider>();
             foreach (Collider collider in taggedColliders)
             {
                 Bounds taggedBounds = collider.bounds;
                 // Only the centre is tested, so an object half outside still counts, and a large
                 // one overlapping the edge does not.
-                if (taggedBounds.Contains(go.GetComponent<Collider>().bounds.center))
+                if (goCollider != null && taggedBounds.Contains(goCollider.bounds.center))
                 {
                     Fsm.Event(withinColliderEvent);
                     // The break keeps several tagged colliders from sending the event more than

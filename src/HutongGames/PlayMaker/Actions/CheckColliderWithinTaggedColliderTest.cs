@@ -78,12 +78,14 @@ namespace HutongGames.PlayMaker.Actions
                 return;
             }
 
+            // A target without a Collider is within none.
+            Collider goCollider = go.GetComponent<Collider>();
             foreach (Collider collider in taggedColliders)
             {
                 Bounds taggedBounds = collider.bounds;
                 // Uses the centre of the target's collider bounds, so partial overlaps that do not
                 // cover the centre are not reported.
-                if (taggedBounds.Contains(go.GetComponent<Collider>().bounds.center))
+                if (goCollider != null && taggedBounds.Contains(goCollider.bounds.center))
                 {
                     // Nothing is sent when tagged colliders exist but none contains the centre.
                     Fsm.Event(withinColliderEvent);
