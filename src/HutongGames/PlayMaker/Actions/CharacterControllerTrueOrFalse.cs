@@ -50,9 +50,8 @@ namespace HutongGames.PlayMaker.Actions
             if (go == null)
                 return;
 
-            // The component is cached on first use, so if the owner changes later the old object's
-            // controller is still the one toggled.
-            if (characterController == null)
+            // The component is cached, and looked up again when the target is another object.
+            if (characterController == null || characterController.gameObject != go)
             {
                 characterController = go.GetComponent<CharacterController>();
                 if (characterController == null)

@@ -37,10 +37,10 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnEnter()
         {
             GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
+            // Cleared first, so a missing target does not reuse an earlier entry's collider.
+            collider = null;
             if (go != null)
             {
-                // A lookup that fails keeps the collider cached from an earlier entry, so the null
-                // check below can pass on a stale component.
                 collider = go.GetComponent<Collider>();
             }
 
