@@ -187,6 +187,12 @@ public class TimelineTests : HostTest
         Host.Run(10);
         Assert.Equal(0.4, director.time, 4);
         Assert.Equal("FINISHED", fsm.ActiveStateName);
+        var idle = Director(timeline); // not played yet: the speed holds once it plays
+        FsmOn(idle.gameObject, new SetTimelineSpeed(), a => a.playbackSpeed.Value = 2f);
+        Host.Run(1);
+        idle.Play();
+        Host.Run(5);
+        Assert.Equal(0.2, idle.time, 4);
     }
 }
 

@@ -55,6 +55,14 @@ namespace UnityEngine.Playables
             time = 0;
         }
 
+        // Discards the graph and builds a new one from the asset; Play then plays the new one.
+        public void RebuildGraph()
+        {
+            if (graph.IsValid()) graph.graph.destroyed = true;
+            graph = default;
+            if (asset != null) Build();
+        }
+
         // Evaluates the graph at the current time at once (building it if needed).
         public void Evaluate()
         {

@@ -47,6 +47,12 @@ namespace HutongGames.PlayMaker.Actions
                 return;
             }
 
+            // A director that has not played yet has no graph, so one is built here for Play to use.
+            if (!playableDirector.playableGraph.IsValid())
+            {
+                playableDirector.RebuildGraph();
+            }
+
             // Only the root playable at index 0 gets the speed, so it applies to the whole graph
             // at once. The director's own playback settings are left as they are.
             playableDirector.playableGraph.GetRootPlayable(0).SetSpeed(playbackSpeed.Value);
