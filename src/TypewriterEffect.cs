@@ -40,6 +40,8 @@ public class TypewriterEffect : MonoBehaviour
         else if (dialogueTextUI != null)
             dialogueTextUI.text = "";
 
+        // A line still being typed is stopped, so only the new line's coroutine types.
+        StopAllCoroutines();
         StartCoroutine(TypeText());
     }
 

@@ -254,6 +254,19 @@ public class TimelinePauseControllerTests : HostTest
     }
 
     [Fact]
+    public void TypewriterRestartedMidLineTypesTheNewLineAloneAtItsSpeed()
+    {
+        var line = new GameObject("Dialogue").AddComponent<TextMeshProUGUI>();
+        var typewriter = line.gameObject.AddComponent<TypewriterEffect>();
+        typewriter.dialogueTextTMP = line;
+        typewriter.StartTypewriterEffect("Hello");
+        Host.Run(4);
+        typewriter.StartTypewriterEffect("World");
+        Host.Run(6);
+        Assert.Equal("Wor", line.text);
+    }
+
+    [Fact]
     public void TogglePausePausesAndAClickWhilePausedOnlyResumes()
     {
         Cutscene();
