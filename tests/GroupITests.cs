@@ -84,6 +84,21 @@ public class GroupITests : HostTest, IDisposable
     }
 
     [Fact]
+    public void GetQuitGameSendEventHearsTheQuitAfterReentryAndWithEveryFrameOff()
+    {
+        var again = Fsm(new GetQuitGameSendEvent(), a => { a.quitEvent = Ev("QUIT"); a.everyFrame = true; }, "QUIT", "AWAY");
+        again.Fsm.GetState("AWAY").AddTransition("BACK", "State");
+        var once = Fsm(new GetQuitGameSendEvent(), a => a.quitEvent = Ev("QUIT"), "QUIT");
+        Host.Run(1);
+        again.SendEvent("AWAY");
+        again.SendEvent("BACK");
+        Application.Quit();
+        Host.Run(1);
+        Assert.Equal("QUIT", again.ActiveStateName);
+        Assert.Equal("QUIT", once.ActiveStateName);
+    }
+
+    [Fact]
     public void KeyStopClearsHeldInput()
     {
         Input.PressKey(KeyCode.W);

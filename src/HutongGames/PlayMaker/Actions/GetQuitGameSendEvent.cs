@@ -24,15 +24,11 @@ namespace HutongGames.PlayMaker.Actions
             everyFrame = false;
         }
 
-        public override void OnPreprocess()
-        {
-            // OnPreprocess runs once per FSM, while OnExit runs on each state exit and removes
-            // this handler.
-            Application.quitting += OnApplicationQuit;
-        }
-
         public override void OnEnter()
         {
+            // Added on each entry, as OnExit removes it on each state exit.
+            Application.quitting += OnApplicationQuit;
+
             if (!everyFrame)
             {
                 Finish();
@@ -53,6 +49,12 @@ namespace HutongGames.PlayMaker.Actions
         private void OnApplicationQuit()
         {
             isQuitting = true;
+            // With everyFrame off the action has finished and OnUpdate no longer runs, so the event
+            // is sent from here.
+            if (!everyFrame)
+            {
+                Fsm.Event(quitEvent);
+            }
         }
 
         public override void OnExit()
