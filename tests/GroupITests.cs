@@ -128,6 +128,19 @@ public class GroupITests : HostTest, IDisposable
     }
 
     [Fact]
+    public void LoadSceneAsyncWithProgressSliderHoldsTheSceneUntilActivationIsAllowed()
+    {
+        var allow = new FsmBool { Value = false };
+        var fsm = Fsm(new LoadSceneAsyncWithProgressSlider(), a => { a.sceneName = "Game"; a.allowSceneActivation = allow; a.finishedEvent = Ev("LOADED"); }, "LOADED");
+        Host.Run(15);
+        Assert.Equal("State", fsm.ActiveStateName);
+        allow.Value = true;
+        Host.Run(2);
+        Assert.Equal("LOADED", fsm.ActiveStateName);
+        Assert.Equal("Game", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void LoadingSceneHoldsActivationAndSendsAtAFullBar()
     {
         var slider = new GameObject("Bar").AddComponent<Slider>();

@@ -57,8 +57,8 @@ namespace HutongGames.PlayMaker.Actions
             }
 
             asyncOperation = SceneManager.LoadSceneAsync(sceneName.Value);
-            // If activation is held back, progress stops at 0.9 and this action never finishes or
-            // sends its event.
+            // If activation is held back, progress stops at 0.9 until the variable is set true; the
+            // event is then sent and the action finishes.
             asyncOperation.allowSceneActivation = allowSceneActivation.Value;
         }
 
@@ -66,6 +66,9 @@ namespace HutongGames.PlayMaker.Actions
         {
             if (asyncOperation == null)
                 return;
+
+            // The variable is read each frame, so setting it later lets a held scene activate.
+            asyncOperation.allowSceneActivation = allowSceneActivation.Value;
 
             // Unity reports load progress up to 0.9 before activation, so dividing by 0.9
             // stretches the value to fill the bar. For example, 0.45 becomes 0.5.
