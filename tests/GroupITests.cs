@@ -151,7 +151,7 @@ public class GroupITests : HostTest, IDisposable
         Host.Run(1);
         Assert.Equal("LOADED", fsm.ActiveStateName);
         Host.Run(20);
-        Assert.Equal("", SceneManager.GetActiveScene().name);
+        Assert.Equal("Game", SceneManager.GetActiveScene().name);
     }
 
     [Fact]

@@ -36,8 +36,7 @@ namespace HutongGames.PlayMaker.Actions
             }
 
             asyncOperation = SceneManager.LoadSceneAsync(gameSceneName.Value);
-            // Holding activation keeps isDone false, so the Finish below is reached only if
-            // something else sets allowSceneActivation.
+            // Holding activation keeps isDone false until OnUpdate allows it at the full bar.
             asyncOperation.allowSceneActivation = false;
             loadingStarted = false;
         }
@@ -45,20 +44,21 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnUpdate()
         {
             GameObject sliderObject = Fsm.GetOwnerDefaultTarget(slider);
+            // Progress is rescaled so that 0.9, the value where a held load stops, shows as a
+            // full bar. For example, 0.45 shows as 0.5.
+            float progress = Mathf.Clamp01(asyncOperation.progress / 0.9f);
             if (sliderObject != null && sliderObject.GetComponent<Slider>() != null)
             {
-                // Progress is rescaled so that 0.9, the value where a held load stops, shows as a
-                // full bar. For example, 0.45 shows as 0.5.
-                float progress = Mathf.Clamp01(asyncOperation.progress / 0.9f);
                 sliderObject.GetComponent<Slider>().value = progress;
+            }
 
-                // The flag makes the loaded event fire only once. It is set only when a Slider is
-                // found, so without one the event never fires.
-                if (progress >= 1f && !loadingStarted)
-                {
-                    Fsm.Event(loadedEvent);
-                    loadingStarted = true;
-                }
+            // The flag makes the loaded event fire only once, with or without a Slider. Activation
+            // is allowed then, so the scene activates and the action finishes.
+            if (progress >= 1f && !loadingStarted)
+            {
+                asyncOperation.allowSceneActivation = true;
+                Fsm.Event(loadedEvent);
+                loadingStarted = true;
             }
 
             if (asyncOperation.isDone && loadingStarted)
