@@ -84,6 +84,21 @@ public class GroupITests : HostTest, IDisposable
     }
 
     [Fact]
+    public void GetQuitGameSendEventHearsTheQuitAfterReentryAndWithEveryFrameOff()
+    {
+        var again = Fsm(new GetQuitGameSendEvent(), a => { a.quitEvent = Ev("QUIT"); a.everyFrame = true; }, "QUIT", "AWAY");
+        again.Fsm.GetState("AWAY").AddTransition("BACK", "State");
+        var once = Fsm(new GetQuitGameSendEvent(), a => a.quitEvent = Ev("QUIT"), "QUIT");
+        Host.Run(1);
+        again.SendEvent("AWAY");
+        again.SendEvent("BACK");
+        Application.Quit();
+        Host.Run(1);
+        Assert.Equal("QUIT", again.ActiveStateName);
+        Assert.Equal("QUIT", once.ActiveStateName);
+    }
+
+    [Fact]
     public void KeyStopClearsHeldInput()
     {
         Input.PressKey(KeyCode.W);
@@ -113,6 +128,19 @@ public class GroupITests : HostTest, IDisposable
     }
 
     [Fact]
+    public void LoadSceneAsyncWithProgressSliderHoldsTheSceneUntilActivationIsAllowed()
+    {
+        var allow = new FsmBool { Value = false };
+        var fsm = Fsm(new LoadSceneAsyncWithProgressSlider(), a => { a.sceneName = "Game"; a.allowSceneActivation = allow; a.finishedEvent = Ev("LOADED"); }, "LOADED");
+        Host.Run(15);
+        Assert.Equal("State", fsm.ActiveStateName);
+        allow.Value = true;
+        Host.Run(2);
+        Assert.Equal("LOADED", fsm.ActiveStateName);
+        Assert.Equal("Game", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void LoadingSceneHoldsActivationAndSendsAtAFullBar()
     {
         var slider = new GameObject("Bar").AddComponent<Slider>();
@@ -123,7 +151,7 @@ public class GroupITests : HostTest, IDisposable
         Host.Run(1);
         Assert.Equal("LOADED", fsm.ActiveStateName);
         Host.Run(20);
-        Assert.Equal("", SceneManager.GetActiveScene().name);
+        Assert.Equal("Game", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
