@@ -6,7 +6,7 @@ namespace HutongGames.PlayMaker.Actions
     /// <summary>
     /// Writes the learned flag of one skill selected by position, then finishes in the same frame.
     /// </summary>
-    [ActionCategory((ActionCategory)12)]
+    [ActionCategory(ActionCategory.ScriptControl)]
     [Tooltip("Check a specified element in a ScriptableObject.")]
     public class CheckScriptableObjectElement : FsmStateAction
     {

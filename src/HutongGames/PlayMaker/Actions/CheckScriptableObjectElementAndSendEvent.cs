@@ -6,7 +6,7 @@ namespace HutongGames.PlayMaker.Actions
     /// <summary>
     /// Reads the learned flag of one skill by position and branches on it.
     /// </summary>
-    [ActionCategory((ActionCategory)12)]
+    [ActionCategory(ActionCategory.ScriptControl)]
     [Tooltip("Check the state of a specified element in a ScriptableObject and send events based on its state.")]
     public class CheckScriptableObjectElementAndSendEvent : FsmStateAction
     {

@@ -6,7 +6,7 @@ namespace HutongGames.PlayMaker.Actions
     /// <summary>
     /// Sets the learned flag of the first skill whose name matches exactly.
     /// </summary>
-    [ActionCategory((ActionCategory)12)]
+    [ActionCategory(ActionCategory.ScriptControl)]
     [Tooltip("Check or uncheck a specified skill in a SkillData ScriptableObject.")]
     public class CheckSkill : FsmStateAction
     {

@@ -7,7 +7,7 @@ namespace HutongGames.PlayMaker.Actions
     /// Sends one event when any level is 2 or more, and the other only when every level is exactly
     /// 1.
     /// </summary>
-    [ActionCategory((ActionCategory)12)]
+    [ActionCategory(ActionCategory.ScriptControl)]
     [Tooltip("Checks if any SkillInfo in the SkillData ScriptableObject has LevelNow >= 2.")]
     public class CheckSkillDataLevelNow : FsmStateAction
     {

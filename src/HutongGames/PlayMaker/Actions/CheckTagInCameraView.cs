@@ -6,7 +6,7 @@ namespace HutongGames.PlayMaker.Actions
     /// Runs once on entry and sends exactly one of the two events, except when the setup is
     /// invalid.
     /// </summary>
-    [ActionCategory((ActionCategory)28)]
+    [ActionCategory(ActionCategory.GameObject)]
     [Tooltip("Sends an event if GameObjects with a specified tag are within the view and distance of a specified camera.")]
     public class CheckTagInCameraView : FsmStateAction
     {

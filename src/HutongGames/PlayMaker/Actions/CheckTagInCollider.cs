@@ -6,7 +6,7 @@ namespace HutongGames.PlayMaker.Actions
     /// <summary>
     /// Finds other objects with the tag whose colliders overlap this collider's world bounds box.
     /// </summary>
-    [ActionCategory((ActionCategory)28)]
+    [ActionCategory(ActionCategory.GameObject)]
     [Tooltip("Sends an event if a GameObject with a specified tag is within the collider of the specified GameObject.")]
     public class CheckTagInCollider : FsmStateAction
     {

@@ -8,7 +8,7 @@ namespace HutongGames.PlayMaker.Actions
     /// Adds addValue once each time the fill rises to maxValue, and re-arms only after the fill
     /// drops below it again.
     /// </summary>
-    [ActionCategory((ActionCategory)55)]
+    [ActionCategory(ActionCategory.UI)]
     [Tooltip("Adds a specified int value to a target int variable each time the fill amount of a specified UI Image reaches a specified max value.")]
     public class CheckUIImageFillAndAddInt : FsmStateAction
     {

@@ -8,7 +8,7 @@ namespace HutongGames.PlayMaker.Actions
     /// Sends the event when the left mouse button is pressed over an active, interactable button's
     /// rect.
     /// </summary>
-    [ActionCategory((ActionCategory)55)]
+    [ActionCategory(ActionCategory.UI)]
     [Tooltip("Sends an event when a UI Button is clicked.")]
     public class ClickUiButtonForEvent : FsmStateAction
     {

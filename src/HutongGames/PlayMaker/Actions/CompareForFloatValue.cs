@@ -6,7 +6,7 @@ namespace HutongGames.PlayMaker.Actions
     /// <summary>
     /// Sends the event whose target value is strictly closest to the variable.
     /// </summary>
-    [ActionCategory((ActionCategory)8)]
+    [ActionCategory(ActionCategory.Logic)]
     [Tooltip("Sends an Event when a Float variable approaches specified values.")]
     public class CompareForFloatValue : FsmStateAction
     {

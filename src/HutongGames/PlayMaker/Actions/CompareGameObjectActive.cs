@@ -6,7 +6,7 @@ namespace HutongGames.PlayMaker.Actions
     /// <summary>
     /// Uses activeSelf, so a child that is active under an inactive parent still counts as active.
     /// </summary>
-    [ActionCategory((ActionCategory)28)]
+    [ActionCategory(ActionCategory.GameObject)]
     [Tooltip("Compare if a specified GameObject is active or inactive and send corresponding events.")]
     public class CompareGameObjectActive : FsmStateAction
     {

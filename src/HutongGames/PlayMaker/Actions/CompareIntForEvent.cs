@@ -7,7 +7,7 @@ namespace HutongGames.PlayMaker.Actions
     /// Exact matches in the list win over the less or greater test. Equality with compareTo sends
     /// nothing.
     /// </summary>
-    [ActionCategory((ActionCategory)8)]
+    [ActionCategory(ActionCategory.Logic)]
     [Tooltip("Sends an event based on the comparison of two Integers.")]
     public class CompareIntForEvent : FsmStateAction
     {

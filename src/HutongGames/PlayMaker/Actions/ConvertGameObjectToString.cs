@@ -6,7 +6,7 @@ namespace HutongGames.PlayMaker.Actions
     /// <summary>
     /// Stores the name of the GameObject, not a reference to it.
     /// </summary>
-    [ActionCategory((ActionCategory)18)]
+    [ActionCategory(ActionCategory.Convert)]
     [Tooltip("Converts a GameObject variable to a String variable.")]
     public class ConvertGameObjectToString : FsmStateAction
     {

@@ -7,7 +7,7 @@ namespace HutongGames.PlayMaker.Actions
     /// Counts tagged objects whose pivot is strictly inside the viewport and is not hidden behind
     /// an obstacle.
     /// </summary>
-    [ActionCategory((ActionCategory)5)]
+    [ActionCategory(ActionCategory.GUIElement)]
     [Tooltip("Counts the number of objects with a specified tag that are visible to a camera, excluding those blocked by objects with a specified obstacle tag.")]
     public class CountVisibleTaggedObjects : FsmStateAction
     {

@@ -5,7 +5,7 @@ namespace HutongGames.PlayMaker.Actions
     /// <summary>
     /// Resets every skill to level 1 and not learned.
     /// </summary>
-    [ActionCategory((ActionCategory)12)]
+    [ActionCategory(ActionCategory.ScriptControl)]
     [Tooltip("Initializes the SkillData ScriptableObject, setting LevelNow to 1 and isLearned to false for all skills.")]
     public class DeleteScriptableObjectData : FsmStateAction
     {
