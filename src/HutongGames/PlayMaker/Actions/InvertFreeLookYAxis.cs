@@ -14,7 +14,7 @@ namespace HutongGames.PlayMaker.Actions
     {
         [RequiredField]
         [Tooltip("The Cinemachine FreeLook Cameras to modify.")]
-        [ArrayEditor(VariableType.GameObject, "", 0, 0, 65536)]
+        [ArrayEditor(VariableType.GameObject)]
         public FsmArray gameObjects;
 
         [Tooltip("Set to True to invert the Y-axis rotation, False to return to normal.")]
