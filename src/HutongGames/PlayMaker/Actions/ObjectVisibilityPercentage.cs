@@ -94,7 +94,7 @@ namespace HutongGames.PlayMaker.Actions
             // corners; the height likewise from bit 1 (0, 1, 4, 5 positive y; 2, 3, 6, 7
             // negative). Each side is clamped to the screen first, so only the part on screen
             // counts, and the outer clamp keeps each between 0 and the screen size.
-            float minX = Mathf.Clamp(
+            float visibleWidth = Mathf.Clamp(
                 Mathf.Clamp(Mathf.Max(
                     corners[0].x, corners[2].x, corners[4].x, corners[6].x
                 ), 0, Screen.width) -
@@ -105,7 +105,7 @@ namespace HutongGames.PlayMaker.Actions
                 Screen.width
             );
 
-            float minY = Mathf.Clamp(
+            float visibleHeight = Mathf.Clamp(
                 Mathf.Clamp(Mathf.Max(
                     corners[0].y, corners[1].y, corners[4].y, corners[5].y
                 ), 0, Screen.height) -
@@ -118,7 +118,7 @@ namespace HutongGames.PlayMaker.Actions
 
             // Example: 400 by 300 pixels on a 1920 by 1080 screen gives 120000 / 2073600, about
             // 0.058.
-            float visibleArea = minX * minY;
+            float visibleArea = visibleWidth * visibleHeight;
             float screenArea = Screen.width * Screen.height;
 
             float visibility = (visibleArea / screenArea) * 100;
