@@ -20,7 +20,7 @@ namespace HutongGames.PlayMaker.Actions
         public FsmEvent loadedEvent;
 
         private AsyncOperation asyncOperation;
-        private bool loadingStarted;
+        private bool loadedEventSent;
 
         /// <summary>
         /// The scene loads with activation held back, which stops its progress near 0.9 until
@@ -38,7 +38,7 @@ namespace HutongGames.PlayMaker.Actions
             asyncOperation = SceneManager.LoadSceneAsync(gameSceneName.Value);
             // Holding activation keeps isDone false until OnUpdate allows it at the full bar.
             asyncOperation.allowSceneActivation = false;
-            loadingStarted = false;
+            loadedEventSent = false;
         }
 
         public override void OnUpdate()
@@ -54,14 +54,14 @@ namespace HutongGames.PlayMaker.Actions
 
             // The flag makes the loaded event fire only once, with or without a Slider. Activation
             // is allowed then, so the scene activates and the action finishes.
-            if (progress >= 1f && !loadingStarted)
+            if (progress >= 1f && !loadedEventSent)
             {
                 asyncOperation.allowSceneActivation = true;
                 Fsm.Event(loadedEvent);
-                loadingStarted = true;
+                loadedEventSent = true;
             }
 
-            if (asyncOperation.isDone && loadingStarted)
+            if (asyncOperation.isDone && loadedEventSent)
             {
                 Finish();
             }
