@@ -6,8 +6,7 @@ using UnityEngine.EventSystems;
 namespace HutongGames.PlayMaker.Actions
 {
 	/// <summary>
-	/// Edge-triggered on leaving: here the flag is true while the pointer is away, the inverse of
-	/// its name.
+	/// Edge-triggered on leaving: here the flag is true while the pointer is away.
 	/// </summary>
 	[ActionCategory(ActionCategory.GUIElement)]
 	[Tooltip("Sends an event when the mouse cursor is not over a UI Button.")]
@@ -22,7 +21,7 @@ namespace HutongGames.PlayMaker.Actions
 		public FsmEvent sendEvent;
 
 		private GameObject cachedGameObject;
-		private bool isMouseOver;
+		private bool isMouseOff;
 
 		public override void Reset()
 		{
@@ -33,7 +32,7 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnEnter()
 		{
 			// Starting false means a pointer already away fires on the first update.
-			isMouseOver = false;
+			isMouseOff = false;
 		}
 
 		public override void OnUpdate()
@@ -45,14 +44,14 @@ namespace HutongGames.PlayMaker.Actions
 			}
 
 			// One event per departure; coming back over the target rearms it.
-			if (!IsMouseOverUI(go) && !isMouseOver)
+			if (!IsMouseOverUI(go) && !isMouseOff)
 			{
-				isMouseOver = true;
+				isMouseOff = true;
 				Fsm.Event(sendEvent);
 			}
-			else if (IsMouseOverUI(go) && isMouseOver)
+			else if (IsMouseOverUI(go) && isMouseOff)
 			{
-				isMouseOver = false;
+				isMouseOff = false;
 			}
 		}
 
