@@ -15,14 +15,14 @@ namespace HutongGames.PlayMaker.Actions
 		public bool everyFrame;
 
 		private Text targetText;
-		private float deltaTime = 0.0f;
+		private float elapsedTime = 0.0f;
 		private float fps = 0.0f;
 
 		public override void Reset()
 		{
 			uiTextObject = null;
 			everyFrame = false;
-			deltaTime = 0.0f;
+			elapsedTime = 0.0f;
 			fps = 0.0f;
 		}
 
@@ -62,9 +62,9 @@ namespace HutongGames.PlayMaker.Actions
 				return;
 
 			// 経過時間を毎フレーム加算
-			deltaTime += Time.unscaledDeltaTime;
+			elapsedTime += Time.unscaledDeltaTime;
 			// 0.5秒ごとに更新
-			if (deltaTime >= 0.5f)
+			if (elapsedTime >= 0.5f)
 			{
 				// A single frame's rate, not an average: a last frame of 0.016 s shows 62.5.
 				// Unscaled time keeps it correct while the game is paused.
@@ -72,7 +72,7 @@ namespace HutongGames.PlayMaker.Actions
 
 				// 小数第1位まで表示
 				targetText.text = fps.ToString("F1");
-				deltaTime = 0.0f;
+				elapsedTime = 0.0f;
 			}
 		}
 	}

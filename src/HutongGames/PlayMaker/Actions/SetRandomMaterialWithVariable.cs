@@ -59,12 +59,12 @@ namespace HutongGames.PlayMaker.Actions {
                 // Unity returns a copy of the materials array. Edits to that copy have no effect
                 // until it is assigned back, which is why the renderer.materials assignment below
                 // is needed.
-                var sharedMaterials = renderer.materials;
+                var rendererMaterials = renderer.materials;
 
                 // An index past the last slot is skipped silently, with no error logged.
                 if (renderer.materials.Length > materialIndex.Value) {
-                    selectedMaterial.Value = sharedMaterials[materialIndex.Value] = materials[UnityEngine.Random.Range(0, materials.Length)].Value;
-                    renderer.materials = sharedMaterials;
+                    selectedMaterial.Value = rendererMaterials[materialIndex.Value] = materials[UnityEngine.Random.Range(0, materials.Length)].Value;
+                    renderer.materials = rendererMaterials;
                 }
             }
         }
