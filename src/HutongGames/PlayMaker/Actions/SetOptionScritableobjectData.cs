@@ -52,10 +52,8 @@ namespace HutongGames.PlayMaker.Actions
                 return;
             }
 
-            string field = variableName.Value;
-
             // Field names are case-sensitive. Properties and private fields are not found.
-            FieldInfo fieldInfo = typeof(OptionData).GetField(field, BindingFlags.Public | BindingFlags.Instance);
+            FieldInfo fieldInfo = typeof(OptionData).GetField(variableName.Value, BindingFlags.Public | BindingFlags.Instance);
             if (fieldInfo == null)
             {
                 if (errorEvent != null) Fsm.Event(errorEvent);

@@ -66,9 +66,8 @@ namespace HutongGames.PlayMaker.Actions
                 return;
             }
 
-            bool val = (bool)fieldInfo.GetValue(optionData);
             // Setting isOn this way fires the Toggle's onValueChanged listeners.
-            toggle.isOn = val;
+            toggle.isOn = (bool)fieldInfo.GetValue(optionData);
 
             Finish();
         }
