@@ -81,8 +81,7 @@ public class TimelinePauseController : MonoBehaviour
             // Applies the new time at once, so the text read below is the cue's line before it is
             // retyped.
             playableDirector.Evaluate(); // タイムラインのプレビューを更新
-            string stringtext = dialogueText.text;
-            typewriterEffect.StartTypewriterEffect(stringtext);
+            typewriterEffect.StartTypewriterEffect(dialogueText.text);
         }
     }
 }
