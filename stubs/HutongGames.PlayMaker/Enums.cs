@@ -1,7 +1,7 @@
 // Part of the stand-in for PlayMaker (a Unity plug-in), which can't be had here.
 namespace HutongGames.PlayMaker
 {
-    // The numbered members fit the casts in src ((ActionCategory)5, 8, 12, 18, 28, 55); the rest are in no known order.
+    // GUIElement, Logic, ScriptControl, Convert, GameObject and UI hold PlayMaker's values (5, 8, 12, 18, 28, 55); the rest are in no known order.
     public enum ActionCategory
     {
         Animation = 0, Audio, Debug, Effects, GUI,

@@ -12,7 +12,7 @@ namespace HutongGames.PlayMaker.Actions
     public class AudioPlayLoopForSelect : FsmStateAction
     {
         [RequiredField]
-        [ArrayEditor(VariableType.Object, "", 0, 0, 65536)]
+        [ArrayEditor(VariableType.Object)]
         [Tooltip("List of audio clips to choose from.")]
         public FsmArray audioClips;
 
