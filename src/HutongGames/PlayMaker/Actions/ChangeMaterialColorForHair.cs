@@ -28,7 +28,6 @@ namespace HutongGames.PlayMaker.Actions
         [Tooltip("The new color to assign to the material.")]
         public FsmColor newColor;
 
-        private Material[] recolouredMaterials;
         private readonly List<Material> copies = new List<Material>();
 
         public override void Reset()
@@ -43,8 +42,6 @@ namespace HutongGames.PlayMaker.Actions
         {
             if (parentObject.Value != null)
             {
-                // Resetting on each entry keeps arrays from a previous run from being reused.
-                recolouredMaterials = new Material[0]; // Initialize with an empty array
                 // Find matches a direct child name or a slash-separated path below the parent, not
                 // any descendant by name.
                 Transform childTransform = parentObject.Value.transform.Find(childObjectName.Value);
@@ -59,7 +56,7 @@ namespace HutongGames.PlayMaker.Actions
                         {
                             // Each renderer that holds a match gets its own array back with only that
                             // slot replaced; a copy made by an earlier entry is released.
-                            recolouredMaterials = renderer.sharedMaterials;
+                            Material[] recolouredMaterials = renderer.sharedMaterials;
                             recolouredMaterials[materialIndex] = new Material(materials[materialIndex]);
                             recolouredMaterials[materialIndex].SetColor("_Color", newColor.Value);
                             renderer.sharedMaterials = recolouredMaterials;
